@@ -14,6 +14,7 @@ namespace libPCSC
 		[Description("FMD.")]
 		FileInfo_FMD = 0x08, // FMD.
 		[Description("No File Info.")]
-		FileInfo_NONE = 0x0c // No File Info.
+		FileInfo_NONE = 0x0c, // No File Info.
+		FCI = FileInfo_FCI
 	};
 }
