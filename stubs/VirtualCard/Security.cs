@@ -79,14 +79,14 @@ namespace VirtualCard
         }
 
         /// <summary>
-        /// VERIFY: with no data, the status only (90 00 verified, 63 Cx tries left); with data, a
+        /// VERIFY: with no data, the status only (63 Cx tries left, verified or not); with data, a
         /// comparison that resets or counts down the retry counter. 69 83 blocked, 69 84 null-PIN.
         /// </summary>
         public static int Verify(Pin pin, byte[] data, Session session)
         {
             if (pin.Null) return 0x6984;
             if (pin.Retries == 0) return 0x6983;
-            if (data.Length == 0) return session.Verified.Contains(pin) ? 0x9000 : 0x63C0 | Math.Min(pin.Retries, 15);
+            if (data.Length == 0) return 0x63C0 | Math.Min(pin.Retries, 15);
             if (data.SequenceEqual(Encoding.ASCII.GetBytes(pin.Value)))
             {
                 pin.Retries = pin.Max;
