@@ -65,10 +65,14 @@ namespace VirtualCard
     {
         /// <summary>
         /// The PIN a reference names, seen from a DF: bit 80 set = local PIN, searched from the DF
-        /// up to the MF; else a global PIN (the MF's). Null when there is none.
+        /// up to the MF; else a global PIN (the MF's); 00 = no reference given: the card's first
+        /// global PIN. Null when there is none.
         /// </summary>
         public static Pin FindPin(Df from, byte reference)
         {
+            Df mf = from;
+            while (mf.Parent != null) mf = mf.Parent;
+            if (reference == 0) reference = mf.Pins.Select(p => p.Id).FirstOrDefault();
             for (Df df = from; df != null; df = df.Parent)
             {
                 if ((reference & 0x80) == 0 && df.Parent != null) continue;

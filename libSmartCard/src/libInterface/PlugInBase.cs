@@ -175,5 +175,17 @@ namespace libInterface
             : base(name, description, version, disabledText, ranking, documentation, language)
         {
         }
+
+        /// <summary>
+        /// Makes sure the card's default PIN is verified, asking for it unless it was verified on
+        /// this connection (or always, when forced); false when cancelled or refused.
+        /// </summary>
+        public bool PinEnterIfNeeded(bool force)
+        {
+            if (myCard == null) return false;
+            if (!force && myCard.IsVerified(0)) return true;
+            PinRuleReturnValue rule;
+            return UIFunctions.doPinLogin(0, Name, myCard, 6, 18, v.UsePinPad, v.PathToConfig, false, out rule) == UIFunctions.LoginReturn.Login;
+        }
     }
 }
