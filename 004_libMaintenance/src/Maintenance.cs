@@ -61,7 +61,7 @@ namespace libMaintenance
                 {
                     if (tn.Name == SelectTreeNode)
                     {
-                        if (tn.TreeView.SelectedNode.Name != tn.Name)
+                        if (tn.TreeView.SelectedNode?.Name != tn.Name)
                         {
                             tn.TreeView.SelectedNode = tn;
                         }

@@ -528,11 +528,6 @@ namespace libMaintenance
         {
             try
             {
-                String user = Environment.UserDomainName + "\\" + Environment.UserName;
-                RegistrySecurity rs = new RegistrySecurity();
-                rs.AddAccessRule(new RegistryAccessRule(user, RegistryRights.SetValue | RegistryRights.CreateSubKey |
-                                                                                RegistryRights.ReadPermissions | RegistryRights.ChangePermissions, AccessControlType.Deny));
-
                 // CreateSubKey opens the key or creates it if it is missing. Each value is stored
                 // as REG_SZ text, which readRegistry parses back.
                 RegistryKey k = Registry.LocalMachine.CreateSubKey(key, RegistryKeyPermissionCheck.ReadWriteSubTree);

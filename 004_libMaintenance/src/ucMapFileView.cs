@@ -605,7 +605,7 @@ namespace libMaintenance
             // 
             // openFileDialog1
             // 
-            this.openFileDialog1.Filter = StringStore.GetString336();
+            try { this.openFileDialog1.Filter = StringStore.GetString336(); } catch (System.ArgumentException) { }
             this.openFileDialog1.InitialDirectory = StringStore.GetString337();
             this.openFileDialog1.Title = StringStore.GetString338();
             // 
@@ -632,7 +632,7 @@ namespace libMaintenance
             // 
             // openFileKeypairsDialog
             // 
-            this.openFileKeypairsDialog.Filter = StringStore.GetString304();
+            try { this.openFileKeypairsDialog.Filter = StringStore.GetString304(); } catch (System.ArgumentException) { }
             this.openFileKeypairsDialog.Title = StringStore.GetString305();
             // 
             // imageList1

@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
+using System.Xml.Linq;
 
 namespace VirtualCard
 {
@@ -84,6 +85,7 @@ namespace VirtualCard
                 case 0x0020: return Verify(a);
                 case 0x0084: return GetChallenge(a);
                 case 0x00E4: return DeleteFile(a);
+                case 0x00E0: return CreateFile(a);
                 case 0x80AA: return List(a);
                 case 0x80CA: return GetData(a);
                 default: return Sw(a.Cla == 0x00 || a.Cla == 0x80 ? 0x6D00 : 0x6E00);
@@ -176,6 +178,34 @@ namespace VirtualCard
             if (!Security.Allowed(ef, "delete", session)) return Sw(0x6982);
             currentDf.Children.Remove(ef);
             if (currentEf == ef) currentEf = null;
+            return Sw(0x9000);
+        }
+
+        /// <summary>
+        /// CREATE FILE: a transparent EF in the current DF from an FCP (62 { 82 01 01, 83 FID, 80 size }).
+        /// The DF's create condition (attribute create="01") also guards the new EF's update and delete.
+        /// </summary>
+        byte[] CreateFile(Apdu a)
+        {
+            if (a.P1 != 0x00 || a.P2 != 0x00 || a.Data.Length < 2 || a.Data[0] != 0x62) return Sw(0x6A86);
+            byte[] descriptor = null, fid = null, size = null;
+            for (int i = 2; i + 1 < a.Data.Length; i += 2 + a.Data[i + 1])
+            {
+                byte[] value = a.Data.Skip(i + 2).Take(a.Data[i + 1]).ToArray();
+                if (a.Data[i] == 0x82) descriptor = value;
+                else if (a.Data[i] == 0x83) fid = value;
+                else if (a.Data[i] == 0x80) size = value;
+            }
+            if (descriptor == null || descriptor.Length != 1 || descriptor[0] != 0x01 || fid == null || fid.Length != 2 || size == null || size.Length != 2) return Sw(0x6A80);
+            string condition = currentDf.Attr("create");
+            Pin pin = condition == null ? null : Security.FindPin(currentDf, Convert.ToByte(condition, 16));
+            if (condition != null && (pin == null || !session.Verified.Contains(pin))) return Sw(0x6982);
+            if (currentDf.Child((fid[0] << 8) | fid[1]) != null) return Sw(0x6A89);
+            int length = (size[0] << 8) | size[1];
+            if (length > image.Free) return Sw(0x6A84);
+            XElement xml = new XElement("ef", new XAttribute("fid", Codec.ToHex(fid)), new XAttribute("type", "transparent"), new XAttribute("size", length));
+            if (condition != null) xml.Add(new XAttribute("update", condition), new XAttribute("delete", condition));
+            currentDf.Children.Add(new Ef(xml, currentDf));
             return Sw(0x9000);
         }
 

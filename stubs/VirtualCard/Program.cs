@@ -16,6 +16,7 @@
 //   00 20 VERIFY          P2 = PIN reference (80 bit: local, searched up from the current DF);
 //                         no data = status only
 //   00 84 GET CHALLENGE   00 E4 DELETE FILE (EF in the current DF)
+//   00 E0 CREATE FILE     (transparent EF in the current DF from an FCP; DF condition create="..")
 //   80 AA LIST            P1 01 EFs of the current DF, 02 DFs under the MF
 //   80 CA GET DATA        P2 01 card type, 02 chip type, 03 free + total memory
 // Anything else answers 6D 00 (6E 00 for a class other than 00/80).
