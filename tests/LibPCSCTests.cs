@@ -49,7 +49,7 @@ namespace Tests
                 try
                 {
                     Assert.Equal("3B86800180" + "64C703040122", HelperClass.HexValuesToHexString(pcsc.GetATR(card)));
-                    Assert.Equal("9000", HelperClass.HexValuesToHexString(pcsc.Transmit(card, new byte[] { 0x00, 0xA4, 0x02, 0x0C, 0x02, 0x2F, 0x02 })));
+                    Assert.Equal("9000", HelperClass.HexValuesToHexString(pcsc.Transmit(card, new byte[] { 0x00, 0xA4, 0x08, 0x0C, 0x02, 0x2F, 0x02 })));
                     byte[] content = pcsc.Transmit(card, new byte[] { 0x00, 0xB0, 0x00, 0x00, 0x04 });
                     Assert.Equal("5A0A12349000", HelperClass.HexValuesToHexString(content));
                 }
