@@ -28,26 +28,28 @@ namespace libSmartCard
             return sn == null ? "" : HelperClass.HexValuesToHexString(sn.Value);
         }
 
+        /// <summary>
+        /// A text the card gives by GET DATA, read once and kept.
+        /// </summary>
+        private string GetText(ref string cache, byte what)
+        {
+            if (cache == null)
+            {
+                CardResponse r = GetData(what);
+                if (!r.Success) return "";
+                cache = Encoding.ASCII.GetString(r.Response);
+            }
+            return cache;
+        }
+
         public string getCardType()
         {
-            if (cardType == null)
-            {
-                CardResponse r = GetData(0x01);
-                if (!r.Success) return "";
-                cardType = Encoding.ASCII.GetString(r.Response);
-            }
-            return cardType;
+            return GetText(ref cardType, 0x01);
         }
 
         public string getChipType()
         {
-            if (chipType == null)
-            {
-                CardResponse r = GetData(0x02);
-                if (!r.Success) return "";
-                chipType = Encoding.ASCII.GetString(r.Response);
-            }
-            return chipType;
+            return GetText(ref chipType, 0x02);
         }
 
         private int Memory(int offset)
