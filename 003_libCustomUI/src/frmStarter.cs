@@ -77,6 +77,18 @@ namespace libCustomUI
 		}
 
 		/// <summary>
+		/// A start form shown again after closing starts its timer again.
+		/// </summary>
+		protected override void OnVisibleChanged(EventArgs e)
+		{
+			base.OnVisibleChanged(e);
+			if (Visible)
+			{
+				tmrDelay.Start();
+			}
+		}
+
+		/// <summary>
 		/// Returns the window handle from any thread, so other threads can post messages to this
 		/// form.
 		/// </summary>
