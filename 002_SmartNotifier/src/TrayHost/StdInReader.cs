@@ -58,11 +58,9 @@ namespace TrayHost
             Stream stdin = Console.OpenStandardInput();
 
             // determine length of the message 
-            byte[] bytes = new byte[4];
-            // The first four bytes are the message length, read as a little-endian Int32 on the
-            // platforms .NET Framework runs on.
-            stdin.Read(bytes, 0, 4);
-            int lchrInput = BitConverter.ToInt32(bytes, 0);
+            // The first four bytes are the message length, read as a little-endian Int32. A closed
+            // stdin throws EndOfStreamException, which ends Listen.
+            int lchrInput = new BinaryReader(stdin).ReadInt32();
             // A negative length is rejected here. Listen treats null as "nothing to deliver" and
             // keeps reading.
             if (lchrInput < 0)
@@ -71,25 +69,27 @@ namespace TrayHost
             }
 
             // grow with the data actually received instead of trusting the announced length
-            StringBuilder message = new StringBuilder();
-            char[] buffer = new char[4096];
-            using (StreamReader readStdin = new StreamReader(stdin))
+            // The length counts UTF-8 bytes; they are read from stdin itself, since a reader that
+            // buffers ahead would take the next message with it.
+            MemoryStream message = new MemoryStream();
+            byte[] buffer = new byte[4096];
+            using (message)
             {
                 while (message.Length < lchrInput)
                 {
                     // Never asks for more than what is still missing of the announced length, so a
                     // following message is not taken into this one.
-                    int read = readStdin.Read(buffer, 0, Math.Min(buffer.Length, lchrInput - message.Length));
+                    int read = stdin.Read(buffer, 0, (int)Math.Min(buffer.Length, lchrInput - message.Length));
                     // End of stream stops the loop early, and the shorter text read so far is
                     // returned.
                     if (read <= 0)
                     {
                         break;
                     }
-                    message.Append(buffer, 0, read);
+                    message.Write(buffer, 0, read);
                 }
             }
-            char[] chrInput = message.ToString().ToCharArray();
+            char[] chrInput = Encoding.UTF8.GetChars(message.ToArray());
             return (chrInput);
         }
 
