@@ -5,4 +5,4 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet build CardManager.sln -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
-MONO_IOMAP=all xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" bin/tests/Tests.dll -parallel none "$@"
+MONO_IOMAP=all xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe" bin/tests/Tests.dll -parallel none -noshadow "$@"
