@@ -16,6 +16,9 @@ using Xunit;
 
 namespace Tests.Notifier
 {
+    /// <summary>
+    /// The notifier's jobs. Its texts are hidden strings and show as their names (CachedTextN).
+    /// </summary>
     public class NotifierTests
     {
         [Fact]
