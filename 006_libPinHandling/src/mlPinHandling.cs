@@ -13,7 +13,7 @@ namespace libPinHandling {
     /// Language table for the PIN handling plug-in. The rows are built at construction time from
     /// CardStrings calls, so the text comes from CardStrings and not from literals in this file.
     /// </summary>
-    public class mlPinHandling : LanguageBase {
+    public class mlPinHandling : mL {
         /// <summary>
         /// Language table of the PIN handling plugin
         /// </summary>

@@ -124,12 +124,12 @@ namespace libPinHandling
             {
                 myPar.addKey(myLanguage.get("PINID"), myPinInfo.ID);
             }
-            // "-" marks that no resetting PIN or key is configured, so the row is left out.
-            if (myPinInfo.ResetbyName != @"-")
+            // CU marks that no resetting PIN or key is configured, so the row is left out.
+            if (myPinInfo.ResetbyName != CardStrings.CU())
             {
                 myPar.addKey(myLanguage.get("ResetBy"), myPinInfo.ResetbyName);
             }
-            if (myPinInfo.ResetbyCRName != @"-")
+            if (myPinInfo.ResetbyCRName != CardStrings.CU())
             {
                 myPar.addKey(myLanguage.get("UnblockByCR"), myPinInfo.ResetbyCRName);
             }
@@ -176,7 +176,7 @@ namespace libPinHandling
             // Tag on each item is what unblockPin switches on, so these strings must match the
             // ones it tests.
             mnuUnblock.DropDownItems.Clear();
-            if (myPinInfo.ResetBy != @"-")
+            if (myPinInfo.ResetBy != CardStrings.CU())
             {
                 ToolStripMenuItem tmpItem = new ToolStripMenuItem();
                 tmpItem.Text = myLanguage.get("ResetByItem") + myPinInfo.ResetbyName;
@@ -184,7 +184,7 @@ namespace libPinHandling
                 tmpItem.Tag = @"SecretOBO";
                 mnuUnblock.DropDownItems.Add(tmpItem);
             }
-            if (myPinInfo.ResetByCR != @"-")
+            if (myPinInfo.ResetByCR != CardStrings.CU())
             {
                 ToolStripMenuItem tmpItem = new ToolStripMenuItem();
                 tmpItem.Text = myLanguage.get("ResetByItem") + myPinInfo.ResetbyCRName;

@@ -43,7 +43,7 @@ namespace VirtualCard
     /// The card: its memory (the image) and session, and the command set. A new command is one
     /// case in Process and one method.
     /// </summary>
-    class Card
+    partial class Card
     {
         readonly CardImage image;
         readonly Session session = new Session();
@@ -84,6 +84,11 @@ namespace VirtualCard
                 case 0x0020: return Verify(a);
                 case 0x0084: return GetChallenge(a);
                 case 0x00E4: return DeleteFile(a);
+                case 0x0024: return ChangeReferenceData(a);
+                case 0x002C: return ResetRetryCounter(a);
+                case 0x0082: return ExternalAuthenticate(a);
+                case 0x0022: return ManageSecurityEnvironment(a);
+                case 0x002A: return PerformSecurityOperation(a);
                 case 0x80AA: return List(a);
                 case 0x80CA: return GetData(a);
                 default: return Sw(a.Cla == 0x00 || a.Cla == 0x80 ? 0x6D00 : 0x6E00);

@@ -16,6 +16,8 @@
 //   00 20 VERIFY          P2 = PIN reference (80 bit: local, searched up from the current DF);
 //                         no data = status only
 //   00 84 GET CHALLENGE   00 E4 DELETE FILE (EF in the current DF)
+//   00 24 CHANGE REFERENCE DATA  00 2C RESET RETRY COUNTER  00 82 EXTERNAL AUTHENTICATE (AES keys)
+//   00 22 MSE SET         00 2A PSO DECIPHER (raw RSA)  (PinCommands.cs)
 //   80 AA LIST            P1 01 EFs of the current DF, 02 DFs under the MF
 //   80 CA GET DATA        P2 01 card type, 02 chip type, 03 free + total memory
 // Anything else answers 6D 00 (6E 00 for a class other than 00/80).

@@ -53,11 +53,16 @@ namespace VirtualCard
     {
         public readonly HashSet<Pin> Verified = new HashSet<Pin>();
         public byte[] Challenge;
+        public readonly HashSet<Key> Authenticated = new HashSet<Key>();
+        /// <summary>The key MANAGE SECURITY ENVIRONMENT set for PERFORM SECURITY OPERATION.</summary>
+        public Key SecurityEnvironment;
 
         public void Clear()
         {
             Verified.Clear();
             Challenge = null;
+            Authenticated.Clear();
+            SecurityEnvironment = null;
         }
     }
 

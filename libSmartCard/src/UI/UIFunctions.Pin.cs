@@ -1,7 +1,3 @@
-using System;
-using System.Drawing;
-using System.Windows.Forms;
-
 namespace libSmartCard.UI
 {
     /// <summary>
@@ -88,29 +84,7 @@ namespace libSmartCard.UI
         /// </summary>
         internal static string[] AskPins(string title, params string[] prompts)
         {
-            using (Form f = new Form())
-            {
-                f.Text = title;
-                f.FormBorderStyle = FormBorderStyle.FixedDialog;
-                f.StartPosition = FormStartPosition.CenterScreen;
-                f.MinimizeBox = f.MaximizeBox = false;
-                f.ClientSize = new Size(320, 40 + 48 * prompts.Length);
-                TextBox[] boxes = new TextBox[prompts.Length];
-                for (int i = 0; i < prompts.Length; i++)
-                {
-                    f.Controls.Add(new Label { Text = prompts[i], Location = new Point(10, 8 + 48 * i), AutoSize = true });
-                    boxes[i] = new TextBox { UseSystemPasswordChar = true, Location = new Point(10, 26 + 48 * i), Width = 300, Name = "pin" + i };
-                    f.Controls.Add(boxes[i]);
-                }
-                Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(150, 10 + 48 * prompts.Length) };
-                Button cancel = new Button { Text = UIlanguage.Language == Languages.english ? "Cancel" : "Abbrechen", DialogResult = DialogResult.Cancel, Location = new Point(235, 10 + 48 * prompts.Length) };
-                f.Controls.Add(ok);
-                f.Controls.Add(cancel);
-                f.AcceptButton = ok;
-                f.CancelButton = cancel;
-                if (f.ShowDialog() != DialogResult.OK) return null;
-                return Array.ConvertAll(boxes, b => b.Text);
-            }
+            return PinEntryForm.Ask(title, false, false, prompts);
         }
 
         /// <summary>
