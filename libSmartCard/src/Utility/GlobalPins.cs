@@ -76,7 +76,7 @@ namespace libSmartCard.Utility
         {
             Name = GlobalPins.Column(row, "Name");
             ID = GlobalPins.Column(row, "ID");
-            AID = GlobalPins.Column(row, "AID");
+            AID = GlobalPins.Column(row, "AID").ToUpperInvariant();
             AppName = GlobalPins.Column(row, "AppName");
             ResetBy = GlobalPins.Column(row, "ResetBy");
             ResetByCR = GlobalPins.Column(row, "ResetByCR");
