@@ -7,8 +7,8 @@ using libSmartCard.Utility;
 namespace libSmartCard
 {
     /// <summary>
-    /// What the CSP files need from the card: selection by a numeric file identifier, creating and
-    /// deleting files, and whether the card's keys are ECC keys.
+    /// What the CSP files need from the card: selection by a numeric file identifier, creating
+    /// files, and whether the card's keys are ECC keys.
     /// </summary>
     public partial class SmartCard
     {
@@ -42,14 +42,6 @@ namespace libSmartCard
         {
             byte[] fcp = { 0x62, 0x0C, 0x82, 0x01, 0x01, 0x83, 0x02, (byte)(fid >> 8), (byte)fid, 0x80, 0x02, (byte)(size >> 8), (byte)size };
             return Transmit(Apdu(0x00, 0xE0, 0x00, 0x00, fcp, -1));
-        }
-
-        /// <summary>
-        /// DELETE FILE: an EF of the current DF.
-        /// </summary>
-        internal CardResponse DeleteFilebyID(byte[] fid)
-        {
-            return Transmit(Apdu(0x00, 0xE4, 0x00, 0x00, fid, -1));
         }
     }
 
@@ -155,7 +147,7 @@ namespace libSmartCard
             return InCsp(card, false, () =>
             {
                 bool ok = true;
-                foreach (string file in files) ok &= card.DeleteFilebyID(SBConvert.HexStringToByte(file)).Success;
+                foreach (string file in files) ok &= card.deleteFile(file).Success;
                 return ok;
             });
         }
