@@ -11,6 +11,7 @@ using libSmartCard;
 using libSmartCard.UI;
 using libSmartCard.Utility;
 using Microsoft.Win32;
+using Tests.PinHandling;
 using Xunit;
 using S = App.Text.StringStore;
 using static Tests.MaintenanceHost;
@@ -109,14 +110,14 @@ namespace Tests
         public void SettingsMenusWriteTheirValuesToBothDriverKeys()
         {
             ucCSPConfig page = Page(Connect(CardHost.MainReader));
-            List<string> messages = Answering(() =>
+            using (Dialogs dialogs = new Dialogs())
             {
                 Click(page, "escSigning3ToolStripMenuItem");
                 Click(page, "disableMSCardBindingEngineToolStripMenuItem2");
                 Click(page, "preferredVelleTroDesktopToolStripMenuItem");
                 Click(page, "signatureHashSHA1ToolStripMenuItem");
-            }, PinOrClose);
-            Assert.Equal(new[] { S.GetString252(), S.GetString252() }, messages);
+                Assert.Equal(new[] { S.GetString251(), S.GetString253() }, dialogs.Messages);
+            }
             foreach (string key in new[] { S.GetString218(), S.GetString220() })
             {
                 Assert.Equal("3", Value(key + S.GetString188(), S.GetString228()));
@@ -181,18 +182,17 @@ namespace Tests
                 SmartCard card = Connect(CardHost.Reader);
                 ucCSPConfig page = Page(card);
                 string[] listed = null;
-                List<string> dialogs = Answering(() => Click(page, "toolStripButtonReset"), f =>
+                using (Dialogs dialogs = new Dialogs(new[] { "123456" }))
                 {
-                    if (!(f is frmReset))
+                    Answering(() => Click(page, "toolStripButtonReset"), f =>
                     {
-                        PinOrClose(f);
-                        return;
-                    }
-                    listed = ((CheckedListBox)f.Controls.Find("clbCSP", true)[0]).Items.Cast<string>().ToArray();
-                    ((CheckBox)f.Controls.Find("chbxRegistry", true)[0]).Checked = false;
-                    ((Button)f.AcceptButton).PerformClick();
-                });
-                Assert.Equal(3, dialogs.Count); // reset, PIN, done
+                        if (!(f is frmReset)) return;
+                        listed = ((CheckedListBox)f.Controls.Find("clbCSP", true)[0]).Items.Cast<string>().ToArray();
+                        ((CheckBox)f.Controls.Find("chbxRegistry", true)[0]).Checked = false;
+                        ((Button)f.AcceptButton).PerformClick();
+                    });
+                    Assert.Equal(new[] { new mlMaintenance(Languages.german).getOrNot(S.GetString84()) }, dialogs.Messages);
+                }
                 Assert.Equal(new[] { "B001", "B002" }, listed);
                 Assert.True(card.SelectApplicationbyAppID(CSP.AIDCSP).Success);
                 Assert.Equal("045E043D00" + new string('0', 2 * 1118), Hex(card, CSP.CMAPFILE));

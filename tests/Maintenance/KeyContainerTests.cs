@@ -10,6 +10,7 @@ using libMaintenance;
 using libSmartCard;
 using libSmartCard.UI;
 using libSmartCard.Utility;
+using Tests.PinHandling;
 using Xunit;
 using S = App.Text.StringStore;
 using static Tests.MaintenanceHost;
@@ -140,14 +141,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// Selects a row and clicks a button as the user does. The row's certificate-file cell shows
+        /// Opens the page, selects a row and clicks a button as the user does. The row's certificate-file cell shows
         /// FileIDCert formatted with the hidden format GetString313, that is the format's name, which
         /// matches no certificate; the cell gets the file ID that format stands for (as app.xml has it).
         /// </summary>
-        private static List<string> ClickOnRow(ucMapFileView view, int row, string certFile, string button)
+        private static ucMapFileView ClickOnRow(SmartCard card, int row, string certFile, string button)
         {
+            ucMapFileView view = Open(Plugin(card, Version(card)));
             Select(view, row).Cells[S.GetString317()].Value = certFile;
-            return Answering(() => Click(view, button), PinOrClose);
+            using (new Dialogs(new[] { "123456" })) Click(view, button);
+            return view;
         }
 
         [Fact]
@@ -156,8 +159,7 @@ namespace Tests
             using (new CardHost())
             {
                 SmartCard card = Connect(CardHost.Reader);
-                ucMapFileView view = Open(Plugin(card, Version(card)));
-                Assert.Single(ClickOnRow(view, 2, "C003", "toolStripButtonDelete"));
+                ucMapFileView view = ClickOnRow(card, 2, "C003", "toolStripButtonDelete");
                 ContainerInfo key = ContainerInfo.readContainerInfo(card)[2];
                 Assert.True(key.Valid && !key.Default);
                 Assert.Equal(2, key.Id);
@@ -175,8 +177,7 @@ namespace Tests
             using (new CardHost())
             {
                 SmartCard card = Connect(CardHost.Reader);
-                ucMapFileView view = Open(Plugin(card, Version(card)));
-                Assert.Single(ClickOnRow(view, 1, "C002", "toolStripButtonSetActive"));
+                ClickOnRow(card, 1, "C002", "toolStripButtonSetActive");
                 List<ContainerInfo> keys = ContainerInfo.readContainerInfo(card);
                 Assert.Equal(new[] { false, true, false }, keys.Select(k => k.Default));
                 Assert.Equal(new[] { true, true, false }, keys.Select(k => k.Valid));

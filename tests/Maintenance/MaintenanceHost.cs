@@ -77,7 +77,8 @@ namespace Tests
         }
 
         /// <summary>
-        /// Runs a job and hands each modal dialog it opens to answer, once; gives their titles.
+        /// Runs a job and hands each modal dialog it opens to answer, once (PIN dialogs and
+        /// messages are answered by Dialogs); gives their titles.
         /// </summary>
         public static List<string> Answering(Action job, Action<Form> answer)
         {
@@ -98,21 +99,6 @@ namespace Tests
                 job();
             }
             return titles;
-        }
-
-        /// <summary>
-        /// Enters the card's PIN into the PIN dialog; closes any other dialog (the messages).
-        /// </summary>
-        public static void PinOrClose(Form f)
-        {
-            Control[] pin = f.Controls.Find("pin0", true);
-            if (pin.Length == 0)
-            {
-                f.Close();
-                return;
-            }
-            pin[0].Text = "123456";
-            ((Button)f.AcceptButton).PerformClick();
         }
     }
 }
