@@ -475,7 +475,7 @@ namespace TCOS_CardManager
 
             if (_lang != null)
             {
-                if (_userInterface.getStartForm() != null)
+                if (_userInterface != null && _userInterface.getStartForm() != null)
                 {
                     _windowForm = _userInterface.getStartForm();
                     _WindowFormName = _windowForm.Name;
@@ -486,7 +486,7 @@ namespace TCOS_CardManager
                     _WindowFormName = _windowForm.Name;
                 }
             }
-            else if (_userInterface.getStartForm() != null)
+            else if (_userInterface != null && _userInterface.getStartForm() != null)
             {
                 _windowForm = _userInterface.getStartForm(); 
                 _WindowFormName = _windowForm.Name;
@@ -1763,11 +1763,10 @@ namespace TCOS_CardManager
 
                 // After closing, a fresh window form is prepared for the next Window_Load. The
                 // plug-in start form is preferred, otherwise a new progress form in the current
-                // language is used. This requires _userInterface to be non-null, and any exception
-                // is swallowed.
+                // language is used. Any exception is swallowed.
                 if (_lang != null)
                 {
-                    if (_userInterface.getStartForm() != null)
+                    if (_userInterface != null && _userInterface.getStartForm() != null)
                     {
                         _windowForm = _userInterface.getStartForm();
                         _WindowFormName = _windowForm.Name;
@@ -1778,7 +1777,7 @@ namespace TCOS_CardManager
                         _WindowFormName = _windowForm.Name;
                     }
                 }
-                else if (_userInterface.getStartForm() != null)
+                else if (_userInterface != null && _userInterface.getStartForm() != null)
                 {
                     _windowForm = _userInterface.getStartForm();
                     _WindowFormName = _windowForm.Name;
@@ -2836,7 +2835,7 @@ namespace TCOS_CardManager
             // 
             this.saveDebugFile.DefaultExt = StringTable.GetString38();
             this.saveDebugFile.FileName = StringTable.GetString455();
-            this.saveDebugFile.Filter = StringTable.GetString456();
+            try { this.saveDebugFile.Filter = StringTable.GetString456(); } catch (ArgumentException) { }
             // 
             // toolStrip1
             // 
@@ -3103,7 +3102,7 @@ namespace TCOS_CardManager
             // 
             this.saveFileDialog1.DefaultExt = StringTable.GetString38();
             this.saveFileDialog1.FileName = StringTable.GetString464();
-            this.saveFileDialog1.Filter = StringTable.GetString465();
+            try { this.saveFileDialog1.Filter = StringTable.GetString465(); } catch (ArgumentException) { }
             // 
             // frmCardManager
             // 

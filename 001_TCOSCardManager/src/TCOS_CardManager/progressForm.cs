@@ -35,7 +35,7 @@ namespace TCOS_CardManager
             InitializeComponent();
             Cursor = Cursors.WaitCursor;
 
-            timerProgress.Enabled = true;
+            VisibleChanged += delegate { timerProgress.Enabled = Visible; };
             updateLanguage(l);
         }
 
