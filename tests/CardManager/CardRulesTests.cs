@@ -38,7 +38,7 @@ namespace Tests.CardManager
         }
 
         [Fact]
-        public void NestedTransactionsHoldTheCardUntilTheOutermostEnds()
+        public async Task NestedTransactionsHoldTheCardUntilTheOutermostEnds()
         {
             CardFactory factory = new CardFactory(false);
             SmartCard holder = factory.Connect(CardHost.MainReader), other = factory.Connect(CardHost.MainReader);
@@ -49,9 +49,10 @@ namespace Tests.CardManager
                 holder.EndTransaction();
                 // the other connection waits while the card is held
                 Task<CardResponse> waiting = Task.Run(() => other.SelectMF());
-                Assert.False(waiting.Wait(1000));
+                Assert.NotSame(waiting, await Task.WhenAny(waiting, Task.Delay(1000)));
                 holder.EndTransaction();
-                Assert.True(waiting.Wait(10000) && waiting.Result.Success);
+                Assert.Same(waiting, await Task.WhenAny(waiting, Task.Delay(10000)));
+                Assert.True((await waiting).Success);
             }
             finally
             {
