@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,27 +15,58 @@ namespace Tests.CardManager
 {
     /// <summary>
     /// The card manager's jobs, each from the start of its main window, as Startup.AppLauncher
-    /// runs it: Application.Run(new frmCardManager()) on a thread of its own.
+    /// runs it: Application.Run(new frmCardManager()).
     /// </summary>
     public class CardManagerTests
     {
         /// <summary>
-        /// Starts the program as its exe starts (Startup.AppLauncher.Main, on a thread of its own);
-        /// once the main window is shown (Load done), runs the check on its UI thread, then quits
-        /// through the File menu's Quit item.
+        /// The one thread the program's windows run on, test after test (Mono's toolkit is not
+        /// safe with a new UI thread for each).
+        /// </summary>
+        private static readonly BlockingCollection<Action> ui = StartUIThread();
+
+        private static BlockingCollection<Action> StartUIThread()
+        {
+            BlockingCollection<Action> work = new BlockingCollection<Action>();
+            Thread thread = new Thread(() => { foreach (Action a in work.GetConsumingEnumerable()) a(); }) { IsBackground = true };
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
+            return work;
+        }
+
+        /// <summary>
+        /// Starts the program as its exe starts (Startup.AppLauncher.Main, on the UI thread); once
+        /// the main window is shown (Load done), runs the check on that thread, then quits through
+        /// the File menu's Quit item.
         /// </summary>
         private static void Run(Action<frmCardManager> check)
         {
-            Thread ui = new Thread(() => AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TCOS_CardManager.exe")));
-            ui.SetApartmentState(ApartmentState.STA);
-            ui.Start();
+            ManualResetEvent ended = new ManualResetEvent(false);
+            ui.Add(() =>
+            {
+                try
+                {
+                    AppDomain.CurrentDomain.ExecuteAssembly(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TCOS_CardManager.exe"));
+                }
+                finally
+                {
+                    ended.Set();
+                }
+            });
             frmCardManager form = null;
             // Mono's own flag for the Shown event, which comes after Load
             FieldInfo shown = typeof(Form).GetField("shown_raised", BindingFlags.NonPublic | BindingFlags.Instance);
             for (int i = 0; i < 600 && (form == null || !(bool)shown.GetValue(form)); i++)
             {
                 Thread.Sleep(100);
-                form = form ?? Application.OpenForms.OfType<frmCardManager>().FirstOrDefault();
+                try
+                {
+                    form = form ?? Application.OpenForms.OfType<frmCardManager>().FirstOrDefault();
+                }
+                catch (InvalidOperationException)
+                {
+                    // the UI thread changed the list meanwhile
+                }
             }
             Assert.NotNull(form);
             Exception failed = null;
@@ -50,7 +82,7 @@ namespace Tests.CardManager
                 }
                 Field<ToolStripMenuItem>(form, "quitMenuItem").PerformClick();
             }));
-            Assert.True(ui.Join(30000), "the card manager did not quit");
+            Assert.True(ended.WaitOne(30000), "the card manager did not quit");
             if (failed != null) throw new Exception(failed.Message, failed);
         }
 
