@@ -1,4 +1,4 @@
-using System.Threading.Tasks;
+using System.Threading;
 using App.Strings;
 using libSmartCard.Utility;
 using libSmartCard;
@@ -38,25 +38,29 @@ namespace Tests.CardManager
         }
 
         [Fact]
-        public async Task NestedTransactionsHoldTheCardUntilTheOutermostEnds()
+        public void NestedTransactionsHoldTheCardUntilTheOutermostEnds()
         {
-            CardFactory factory = new CardFactory(false);
-            SmartCard holder = factory.Connect(CardHost.MainReader), other = factory.Connect(CardHost.MainReader);
+            // two factories: two PC/SC contexts, as two programs have
+            CardFactory mine = new CardFactory(false), others = new CardFactory(false);
+            SmartCard holder = mine.Connect(CardHost.MainReader), other = others.Connect(CardHost.MainReader);
             try
             {
                 holder.BeginTransaction();
                 holder.BeginTransaction();
                 holder.EndTransaction();
                 // the other connection waits while the card is held
-                Task<CardResponse> waiting = Task.Run(() => other.SelectMF());
-                Assert.NotSame(waiting, await Task.WhenAny(waiting, Task.Delay(1000)));
+                CardResponse answer = null;
+                Thread waiting = new Thread(() => answer = other.SelectMF());
+                waiting.Start();
+                Assert.False(waiting.Join(1000));
                 holder.EndTransaction();
-                Assert.Same(waiting, await Task.WhenAny(waiting, Task.Delay(10000)));
-                Assert.True((await waiting).Success);
+                Assert.True(waiting.Join(10000));
+                Assert.True(answer.Success);
             }
             finally
             {
-                factory.CleanUp();
+                mine.CleanUp();
+                others.CleanUp();
             }
         }
     }
