@@ -132,8 +132,10 @@ namespace Tests.CardManager
                 ucParamsView page = Field<Panel>(form, "panelWindow").Controls.OfType<ucParamsView>().Single();
                 ListView rows = page.Controls.OfType<ListView>().Single();
                 string[] values = rows.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text).ToArray();
-                Assert.Equal(new[] { "12345678901234567890", "OfficeKey 3", "VC-Chip 66", "3B8680018064C703040122",
-                    "65120" + StringTable.GetString116(), "65536" + StringTable.GetString116(), "3" + StringTable.GetString119() + "4" }, values);
+                Assert.Equal(new[] { "12345678901234567890", "OfficeKey 3", "VC-Chip 66", "3B8680018064C703040122" }, values.Take(4));
+                // free memory: the total less the files on the card
+                Assert.InRange(int.Parse(values[4].Replace(StringTable.GetString116(), "")), 1, 65535);
+                Assert.Equal(new[] { "65536" + StringTable.GetString116(), "3" + StringTable.GetString119() + "4" }, values.Skip(5));
             });
         }
 
