@@ -1828,7 +1828,7 @@ namespace TCOS_CardManager
                 if (_smartCard != null)
                 {
                     XmlDocument result = new XmlDocument();
-                    XmlNode node = new CardParser(_smartCard).getDirectoryNode("/", result, new List<string>());
+                    XmlNode node = new CardParser(_smartCard).getDirectoryNode("3f00", result, new List<string>());
                     return node;
                 }
                 return null;
