@@ -458,10 +458,10 @@ namespace TCOS_CardManager
             }
             try
             {
-                // A Reread is broadcast even when saving failed, and exceptions thrown by
-                // listeners are swallowed.
+                // The changed configuration is broadcast even when saving failed, and exceptions
+                // thrown by listeners are swallowed.
                 if (GlobalCardControlEvent != null)
-                    GlobalCardControlEvent(this, new GlobalCardControlArgs(ControlCode.Reread, null));
+                    GlobalCardControlEvent(this, new GlobalCardControlArgs(ControlCode.PlugInChangedConfigurationControlCode, null));
             }
             catch
             { 
