@@ -21,6 +21,16 @@ namespace Tests.CardManager
         }
 
         /// <summary>
+        /// Picks a row as a click does (Mono's grid raises no SelectionChanged when the page
+        /// selects its row again after a switch, so the user picks it again).
+        /// </summary>
+        private static void Pick(DataGridView grid, int row)
+        {
+            grid.CurrentCell = null;
+            grid.CurrentCell = grid.Rows[row].Cells[StringTable.GetString601()];
+        }
+
+        /// <summary>
         /// The saved activation of a plug-in, read as plugInHandler's constructor reads the file.
         /// </summary>
         private static string Saved(string file, string name)
@@ -46,14 +56,16 @@ namespace Tests.CardManager
                     grid.ClearSelection();
                     Assert.False(on.Enabled || off.Enabled);
                     // the maintenance plug-in declines to start under Mono, and is then listed as off
-                    grid.CurrentCell = grid.Rows[1].Cells[StringTable.GetString601()];
+                    Pick(grid, 1);
                     Assert.True(on.Enabled && !off.Enabled);
-                    grid.CurrentCell = grid.Rows[0].Cells[StringTable.GetString601()];
+                    Pick(grid, 0);
                     Assert.True(!on.Enabled && off.Enabled);
 
                     off.PerformClick();
                     Assert.Same(pin.DisabledNode, ManagerHost.Root(form).Nodes[0]);
                     Assert.Equal("False", Saved(file, pin.Name));
+                    Pick(grid, 0);
+                    Assert.True(on.Enabled && !off.Enabled);
                     on.PerformClick();
                     Assert.Same(pin.TopNode, ManagerHost.Root(form).Nodes[0]);
                     Assert.Equal("True", Saved(file, pin.Name));
@@ -77,8 +89,10 @@ namespace Tests.CardManager
                 try
                 {
                     DataGridView grid = Grid(form, "toolStripButtonInstaller");
-                    grid.CurrentCell = grid.Rows[0].Cells[StringTable.GetString601()];
-                    Field<ToolStripItem>(grid.Parent, "_ShowDocumentation").PerformClick();
+                    Pick(grid, 0);
+                    ToolStripItem show = Field<ToolStripItem>(grid.Parent, "_ShowDocumentation");
+                    Assert.True(show.Enabled);
+                    show.PerformClick();
                     ucDocView view = Field<Panel>(form, "panelWindow").Controls.OfType<ucDocView>().Single();
                     Assert.Equal("how to use the PIN plug-in", view.Controls.OfType<RichTextBox>().Single().Text);
                 }
