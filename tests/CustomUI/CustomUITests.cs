@@ -18,7 +18,7 @@ namespace Tests
     /// </summary>
     public class CustomUITests
     {
-        private static ICustomUI Load()
+        internal static ICustomUI Load()
         {
             Assembly assembly = Assembly.LoadFrom(Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "libCustomUI.dll")));
             Type type = assembly.GetTypes().First(t => t.GetInterface(typeof(ICustomUI).FullName) != null);

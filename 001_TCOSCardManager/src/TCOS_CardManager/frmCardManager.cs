@@ -1394,7 +1394,7 @@ namespace TCOS_CardManager
             }
             
             // A suffix is added to the title unless the version string ends with that separator
-            // string. Repeated calls append it again.
+            // string. Each call appends it, so callers set the plain title first.
             if (_versionInformation.VersionString.EndsWith(StringTable.GetString119())==false)
             {
                 this.Text = this.Text + _lang.getOrNot(StringTable.GetString144());
@@ -1605,6 +1605,7 @@ namespace TCOS_CardManager
             }
 
             _userInterface.setVersionInformation(_versionInformation);
+            this.Text = _userInterface.Title;
             setTexts();
         }
 

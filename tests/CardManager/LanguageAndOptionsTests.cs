@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using App.Strings;
+using libInterface;
+using libSmartCard;
+using libSmartCard.UI;
+using TCOS_CardManager;
+using Xunit;
+
+namespace Tests.CardManager
+{
+    /// <summary>
+    /// The language menu and the options menu, from the program's start; their settings across a
+    /// restart.
+    /// </summary>
+    public class LanguageAndOptionsTests
+    {
+        private static T Field<T>(object o, string name) { return ManagerHost.Field<T>(o, name); }
+        private static ToolStripMenuItem Item(frmCardManager form, string name) { return Field<ToolStripMenuItem>(form, name); }
+        private static string Param(string key) { return AppParams.getParam(StringTable.GetString69(), key); }
+
+        /// <summary>
+        /// Hands the running program the custom UI as plugInHandler.getUserInterface creates it
+        /// (bin/libCustomUI.dll, first ICustomUI type) and runs its start configuration again with it.
+        /// </summary>
+        internal static ICustomUI WithCustomUI(frmCardManager form)
+        {
+            ICustomUI ui = CustomUITests.Load();
+            typeof(frmCardManager).GetField("_userInterface", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, ui);
+            typeof(frmCardManager).GetField("_versionInformation", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, null);
+            typeof(frmCardManager).GetMethod("setCorrectConfig", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, null);
+            return ui;
+        }
+
+        /// <summary>
+        /// The language in the program's own .config (the running domain's configuration file).
+        /// </summary>
+        private static string ConfigLanguage()
+        {
+            XDocument config = XDocument.Load(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile);
+            return config.Root.Element("appSettings").Elements().Single(e => (string)e.Attribute("key") == StringTable.GetString75()).Attribute("value").Value;
+        }
+
+        [Fact]
+        public void LanguageMenuSwitchesEveryTextSourceAndHoldsAfterARestart()
+        {
+            ISmartPlugIn plugIn = new libPinHandling.PinHandling();
+            ManagerHost.Run(form =>
+            {
+                ICustomUI ui = WithCustomUI(form);
+                Field<List<ISmartPlugIn>>(Field<plugInHandler>(form, "_plugInHandler"), "PlugIns").Add(plugIn);
+                Assert.True(Item(form, "languageToolStripMenuItem").Available);
+                Item(form, "germanMenuItem").PerformClick();
+                Item(form, "germanMenuItem").PerformClick();
+                mlCardManager german = new mlCardManager(Languages.german);
+                Assert.Equal(german.get(StringTable.GetString125()), Item(form, "pinPadMenuItem").Text);
+                Assert.Equal(ui.Title + german.get(StringTable.GetString144()), form.Text);
+                Assert.Equal(new[] { Languages.german, Languages.german, Languages.german, Languages.german, Languages.german },
+                    new[] { UIlanguage.Language, MessageBoxes.Language, plugIn.Language, Field<ReaderSelectMenu>(form, "_selectMenu").Language, Field<mL>(ui, "ml").Language });
+                Assert.Equal(StringTable.GetString76(), Param(StringTable.GetString75()));
+                Assert.Equal(StringTable.GetString76(), ConfigLanguage());
+            });
+            ManagerHost.Run(form =>
+            {
+                WithCustomUI(form);
+                Assert.Equal(Languages.german, Field<mlCardManager>(form, "_lang").Language);
+                Assert.True(Item(form, "germanMenuItem").Checked);
+                Item(form, "englishMenuItem").PerformClick();
+                Assert.Equal(new mlCardManager(Languages.english).get(StringTable.GetString125()), Item(form, "pinPadMenuItem").Text);
+                Assert.Equal(StringTable.GetString77(), Param(StringTable.GetString75()));
+                Assert.Equal(StringTable.GetString77(), ConfigLanguage());
+            });
+        }
+    }
+}
