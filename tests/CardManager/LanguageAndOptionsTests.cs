@@ -76,5 +76,56 @@ namespace Tests.CardManager
                 Assert.Equal(StringTable.GetString77(), ConfigLanguage());
             });
         }
+
+        private static readonly string[] options = { "extendedLengthToolStripMenuItem", "showExtendedToolStripMenuItem", "pinPadMenuItem", "certCheckMenuItem" };
+
+        private static bool[] Checks(frmCardManager form)
+        {
+            return options.Select(o => Item(form, o).Checked).ToArray();
+        }
+
+        private static bool[] Settings(frmCardManager form)
+        {
+            VersionInformation v = Field<VersionInformation>(form, "_versionInformation");
+            return new[] { v.ExtendedLength, v.ExtendedView, v.UsePinPad, v.OnlineCertCheck };
+        }
+
+        /// <summary>
+        /// Extended length, extended view, PIN pad (stored inverted) and certificate check.
+        /// </summary>
+        private static bool[] Stored()
+        {
+            return new[] { StringTable.GetString72(), StringTable.GetString71(), StringTable.GetString70(), StringTable.GetString73() }
+                .Select((key, i) => AppParams.getParamAsBool(StringTable.GetString69(), key) != (i == 2)).ToArray();
+        }
+
+        [Fact]
+        public void EachOptionTogglesIsStoredAndReadBackAtStart()
+        {
+            bool[] set = null;
+            ManagerHost.Run(form =>
+            {
+                set = Checks(form).Select(c => !c).ToArray();
+                foreach (string option in options) Item(form, option).PerformClick();
+                Assert.Equal(set, Checks(form));
+                Assert.Equal(set, Settings(form));
+                Assert.Equal(set, Stored());
+                Assert.Equal(set[1], Field<bool>(Field<Panel>(form, "panelWindow").Controls.OfType<ucParamsView>().Single(), "extendedView"));
+                // the start configuration with the custom UI reads all four
+                ICustomUI ui = WithCustomUI(form);
+                Assert.Equal(set, Checks(form));
+                Assert.Equal(set, Settings(form));
+                Assert.Equal(set[2], ui.PinPadDefaultUse);
+            });
+            // After a restart; a start without the custom UI sets its extended view off (and
+            // stores that), so that one is left out.
+            int[] kept = { 0, 2, 3 };
+            ManagerHost.Run(form =>
+            {
+                WithCustomUI(form);
+                Assert.Equal(kept.Select(i => set[i]), kept.Select(i => Checks(form)[i]));
+                Assert.Equal(kept.Select(i => set[i]), kept.Select(i => Settings(form)[i]));
+            });
+        }
     }
 }
