@@ -55,6 +55,7 @@ namespace Tests.CardManager
                 ICustomUI ui = WithCustomUI(form);
                 Field<List<ISmartPlugIn>>(Field<plugInHandler>(form, "_plugInHandler"), "PlugIns").Add(plugIn);
                 Assert.True(Item(form, "languageToolStripMenuItem").Available);
+                // twice: the title keeps one suffix
                 Item(form, "germanMenuItem").PerformClick();
                 Item(form, "germanMenuItem").PerformClick();
                 mlCardManager german = new mlCardManager(Languages.german);

@@ -13,8 +13,7 @@ namespace Tests.CardManager
     /// </summary>
     public class MenuTests
     {
-        private static T Field<T>(object o, string name) { return ManagerHost.Field<T>(o, name); }
-        private static ToolStripItem Item(frmCardManager form, string name) { return Field<ToolStripItem>(form, name); }
+        private static ToolStripItem Item(frmCardManager form, string name) { return ManagerHost.Field<ToolStripItem>(form, name); }
 
         private static readonly string[] helpItems = { "helpToolStripMenuItem", "aboutToolStripMenuItem", "supportToolStripMenuItem", "aGBToolStripMenuItem" };
 
@@ -33,13 +32,13 @@ namespace Tests.CardManager
         {
             ManagerHost.Run(form =>
             {
-                Control page = Field<Panel>(form, "panelWindow").Controls[0];
+                Control page = ManagerHost.Field<Panel>(form, "panelWindow").Controls[0];
                 foreach (string item in helpItems)
                 {
                     Assert.False(Item(form, item).Available, item);
                     Assert.Empty(Opened(form, item));
                 }
-                Assert.Same(page, Field<Panel>(form, "panelWindow").Controls[0]);
+                Assert.Same(page, ManagerHost.Field<Panel>(form, "panelWindow").Controls[0]);
             });
         }
 
@@ -79,8 +78,8 @@ namespace Tests.CardManager
             string file = Path.Combine(folder, "debug.txt");
             ManagerHost.Run(form =>
             {
-                Panel panel = Field<Panel>(form, "lockControlPanel");
-                RichTextBox text = Field<RichTextBox>(form, "debugTextBox");
+                Panel panel = ManagerHost.Field<Panel>(form, "lockControlPanel");
+                RichTextBox text = ManagerHost.Field<RichTextBox>(form, "debugTextBox");
                 Item(form, "showDebugWindowToolStripMenuItem").PerformClick();
                 Assert.True(panel.Visible);
                 Item(form, "pauseToolStripButton").PerformClick();
@@ -88,7 +87,7 @@ namespace Tests.CardManager
                 Item(form, "pauseToolStripButton").PerformClick();
                 Assert.Equal(SystemColors.Control, Item(form, "pauseToolStripButton").BackColor);
                 text.Text = "card inserted\nPIN verified";
-                Field<SaveFileDialog>(form, "saveFileDialog1").FileName = file;
+                ManagerHost.Field<SaveFileDialog>(form, "saveFileDialog1").FileName = file;
                 MaintenanceHost.Answering(() => Item(form, "saveToFileToolStripButton").PerformClick(), f => ((Button)f.AcceptButton).PerformClick());
                 Assert.Equal(text.Text, File.ReadAllText(file));
                 Item(form, "clearToolStripButton").PerformClick();
