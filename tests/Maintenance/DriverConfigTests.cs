@@ -146,7 +146,9 @@ namespace Tests
                 k.CreateSubKey(S.GetString224()).Close();
             }
             ucCSPConfig page = Page(Connect(CardHost.MainReader));
-            string file = Path.Combine(Path.GetTempPath(), "profile-" + Guid.NewGuid().ToString("N") + ".cspcfg");
+            // a folder of its own: Mono's save dialog hangs on a folder that holds images
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "profile-" + Guid.NewGuid().ToString("N"))).FullName;
+            string file = Path.Combine(dir, "profile.cspcfg");
             Get<SaveFileDialog>(page, "saveFileDialog1").FileName = file;
             try
             {
@@ -165,7 +167,7 @@ namespace Tests
             }
             finally
             {
-                File.Delete(file);
+                Directory.Delete(dir, true);
             }
         }
 
