@@ -171,6 +171,29 @@ namespace Tests.Notifier
             Assert.False(seen, "card watching goes on after Exit");
         }
 
+        [Fact]
+        public void InfoOpensTheCustomUIsFormOnce()
+        {
+            using (Tray tray = new Tray())
+            {
+                // the custom UI as the loader creates it (the program looks for it under a hidden name)
+                typeof(frmMain).GetField("customUI", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(tray.Form, Tests.CustomUITests.Load());
+                tray.Form.BeginInvoke(new MethodInvoker(() => tray.Field<ToolStripMenuItem>("menuInfo").PerformClick()));
+                Form info = null;
+                for (int i = 0; i < 100 && info == null; i++)
+                {
+                    Thread.Sleep(100);
+                    info = tray.OnUi(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "frmInfo"));
+                }
+                Assert.NotNull(info);
+                tray.Click("menuInfo");
+                Assert.Equal(1, tray.OnUi(() => Application.OpenForms.Cast<Form>().Count(f => f.GetType().Name == "frmInfo")));
+                tray.OnUi(() => { info.Close(); return 0; });
+                for (int i = 0; i < 50 && tray.OnUi(() => tray.Field<Form>("infoForm")) != null; i++) Thread.Sleep(100);
+                Assert.Null(tray.OnUi(() => tray.Field<Form>("infoForm")));
+            }
+        }
+
         [DllImport("libuser32.so", EntryPoint = "RegisterWindowMessageW", CharSet = CharSet.Auto)]
         private static extern uint RegisterWindowMessage(string name);
 
