@@ -70,9 +70,7 @@ namespace libSmartCard
                 (byte)apdu.Length, 0x00, 0x00, 0x00
             };
             s.AddRange(apdu);
-            byte[] r;
-            lock (transactionLock) r = wrapper.Control(handle, code, s.ToArray());
-            return new CardResponse(null, r.Length < 2 ? (ushort)0x6F00 : (ushort)((r[r.Length - 2] << 8) | r[r.Length - 1]));
+            return PadCommand(code, s);
         }
 
         /// <summary>
@@ -99,7 +97,7 @@ namespace libSmartCard
         /// </summary>
         public KeyDRecord getGlobalKeyStatus(byte keyRef, short keyDFile)
         {
-            if (!SelectMF().Success || !SelectFilebyID(new byte[] { (byte)(keyDFile >> 8), (byte)keyDFile }).Success) return null;
+            if (!SelectMF().Success || !SelectFilebyID((ushort)keyDFile).Success) return null;
             for (int i = 1; ; i++)
             {
                 CardResponse r = readRecord(i);

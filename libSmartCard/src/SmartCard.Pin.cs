@@ -59,10 +59,18 @@ namespace libSmartCard
                 (byte)apdu.Length, 0x00, 0x00, 0x00
             };
             s.AddRange(apdu);
+            return Remember(pinRef, PadCommand(code, s));
+        }
+
+        /// <summary>
+        /// Hands a PIN structure to the reader's pad feature; the card's status word comes back
+        /// (6F00 when the reader answers without one).
+        /// </summary>
+        private CardResponse PadCommand(uint code, List<byte> structure)
+        {
             byte[] r;
-            lock (transactionLock) r = wrapper.Control(handle, code, s.ToArray());
-            if (r.Length < 2) return new CardResponse(null, 0x6F00);
-            return Remember(pinRef, new CardResponse(null, (ushort)((r[r.Length - 2] << 8) | r[r.Length - 1])));
+            lock (transactionLock) r = wrapper.Control(handle, code, structure.ToArray());
+            return new CardResponse(null, r.Length < 2 ? (ushort)0x6F00 : (ushort)((r[r.Length - 2] << 8) | r[r.Length - 1]));
         }
     }
 }

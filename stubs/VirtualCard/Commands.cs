@@ -202,9 +202,8 @@ namespace VirtualCard
                 else if (a.Data[i] == 0x80) size = value;
             }
             if (descriptor == null || descriptor.Length != 1 || descriptor[0] != 0x01 || fid == null || fid.Length != 2 || size == null || size.Length != 2) return Sw(0x6A80);
+            if (!Security.Allowed(currentDf, "create", session)) return Sw(0x6982);
             string condition = currentDf.Attr("create");
-            Pin pin = condition == null ? null : Security.FindPin(currentDf, Convert.ToByte(condition, 16));
-            if (condition != null && (pin == null || !session.Verified.Contains(pin))) return Sw(0x6982);
             if (currentDf.Child((fid[0] << 8) | fid[1]) != null) return Sw(0x6A89);
             int length = (size[0] << 8) | size[1];
             if (length > image.Free) return Sw(0x6A84);

@@ -108,14 +108,15 @@ namespace VirtualCard
         }
 
         /// <summary>
-        /// An EF's access condition for an operation (attribute read="81", update="01", delete=...):
-        /// met when absent, or when the PIN it names (seen from the EF's DF) is verified.
+        /// A file's access condition for an operation (attribute read="81", update="01", delete=...
+        /// on an EF, create=... on a DF): met when absent, or when the PIN it names (seen from the
+        /// EF's DF, or the DF itself) is verified.
         /// </summary>
-        public static bool Allowed(Ef ef, string operation, Session session)
+        public static bool Allowed(CardFile file, string operation, Session session)
         {
-            string condition = ef.Attr(operation);
+            string condition = file.Attr(operation);
             if (condition == null) return true;
-            Pin pin = FindPin(ef.Parent, Convert.ToByte(condition, 16));
+            Pin pin = FindPin(file as Df ?? file.Parent, Convert.ToByte(condition, 16));
             return pin != null && session.Verified.Contains(pin);
         }
     }

@@ -32,7 +32,7 @@ namespace libSmartCard.UI
                 Controls.Add(boxes[i]);
             }
             Button ok = new Button { Text = "OK", Location = new Point(150, 10 + 48 * prompts.Length) };
-            Button cancel = new Button { Text = UIlanguage.Language == Languages.english ? "Cancel" : "Abbrechen", DialogResult = DialogResult.Cancel, Location = new Point(235, 10 + 48 * prompts.Length) };
+            Button cancel = new Button { Text = UIFunctions.T("Abbrechen", "Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(235, 10 + 48 * prompts.Length) };
             ok.Click += delegate { if (Valid()) DialogResult = DialogResult.OK; };
             Controls.Add(ok);
             Controls.Add(cancel);
@@ -71,7 +71,7 @@ namespace libSmartCard.UI
             }
         }
 
-        internal static string Repeat { get { return UIlanguage.Language == Languages.english ? "Repeat" : "Wiederholen"; } }
+        internal static string Repeat { get { return UIFunctions.T("Wiederholen", "Repeat"); } }
     }
 
     /// <summary>

@@ -110,7 +110,7 @@ namespace libSmartCard.UI
             }
             else
             {
-                string[] pin = AskPins(pinName, UIlanguage.Language == Languages.english ? "PIN" : "PIN eingeben");
+                string[] pin = AskPins(pinName, T("PIN eingeben", "PIN"));
                 if (pin == null) return LoginReturn.CancelPressed;
                 rule = CheckPinRules(pin[0], minLen, maxLen);
                 if (rule != null) return LoginReturn.PinError;

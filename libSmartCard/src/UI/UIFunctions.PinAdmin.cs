@@ -7,7 +7,7 @@ namespace libSmartCard.UI
     /// </summary>
     public static partial class UIFunctions
     {
-        private static string T(string german, string english)
+        internal static string T(string german, string english)
         {
             return UIlanguage.Language == Languages.english ? english : german;
         }
