@@ -32,9 +32,10 @@ namespace libCustomUI
         public bool PinPadCanEdit { get { return true; } }
 
         /// <summary>
-        /// This interface brings no help document, so the host leaves its help item hidden.
+        /// The help document, doc/libCustomUI.txt, which the build places in the host's documentation
+        /// folder (bin/GetString80/).
         /// </summary>
-        public string HelpDocument { get { return string.Empty; } }
+        public string HelpDocument { get { return "libCustomUI.txt"; } }
 
         /// <summary>
         /// The host asks for the start form more than once per showing and closes it by name, so

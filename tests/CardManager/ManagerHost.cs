@@ -5,6 +5,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using App.Strings;
+using libInterface;
 using TCOS_CardManager;
 using Xunit;
 
@@ -93,5 +95,21 @@ namespace Tests.CardManager
             return Field<TreeView>(form, "treeView1").Nodes["readerNode"];
         }
 
+        /// <summary>
+        /// Puts a document the build ships in bin/GetString80/ where the running program looks for
+        /// its documents (beside the test runner); gives the shipped text.
+        /// </summary>
+        public static string ShipDocument(frmCardManager form, string name)
+        {
+            string doc = Field<VersionInformation>(form, "_versionInformation").PathToDocumentation + name;
+            Directory.CreateDirectory(Path.GetDirectoryName(doc));
+            File.Copy(Path.Combine(CardHost.BinDir, StringTable.GetString80(), name), doc, true);
+            return File.ReadAllText(doc);
+        }
+
+        public static void DeleteDocuments(frmCardManager form)
+        {
+            Directory.Delete(Field<VersionInformation>(form, "_versionInformation").PathToDocumentation, true);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using libSmartCard.UI;
 using TCOS_CardManager;
 using Xunit;
 
@@ -43,17 +44,27 @@ namespace Tests.CardManager
         }
 
         [Fact]
-        public void HelpMenuWithTheCustomUIOpensItsInfoSupportAndTermsForms()
+        public void HelpMenuWithTheCustomUIOpensItsInfoSupportTermsAndHelpDocument()
         {
             ManagerHost.Run(form =>
             {
-                LanguageAndOptionsTests.WithCustomUI(form);
-                Assert.Equal(new[] { false, true, true, true }, helpItems.Select(i => Item(form, i).Available));
-                Assert.Equal(new[] { "frmInfo" }, Opened(form, "aboutToolStripMenuItem").Select(t => t.Name));
-                Assert.Equal(new[] { "frmSupport" }, Opened(form, "supportToolStripMenuItem").Select(t => t.Name));
-                Assert.Equal(new[] { "frmAGB" }, Opened(form, "aGBToolStripMenuItem").Select(t => t.Name));
-                // the custom UI brings no help document
-                Assert.Empty(Opened(form, "helpToolStripMenuItem"));
+                string doc = ManagerHost.ShipDocument(form, CustomUITests.Load().HelpDocument);
+                try
+                {
+                    LanguageAndOptionsTests.WithCustomUI(form);
+                    Assert.True(helpItems.All(i => Item(form, i).Available));
+                    Assert.Equal(new[] { "frmInfo" }, Opened(form, "aboutToolStripMenuItem").Select(t => t.Name));
+                    Assert.Equal(new[] { "frmSupport" }, Opened(form, "supportToolStripMenuItem").Select(t => t.Name));
+                    Assert.Equal(new[] { "frmAGB" }, Opened(form, "aGBToolStripMenuItem").Select(t => t.Name));
+                    // the help document's page, in the page area
+                    Assert.Empty(Opened(form, "helpToolStripMenuItem"));
+                    ucDocView view = ManagerHost.Field<Panel>(form, "panelWindow").Controls.OfType<ucDocView>().Single();
+                    Assert.Equal(doc, view.Controls.OfType<RichTextBox>().Single().Text);
+                }
+                finally
+                {
+                    ManagerHost.DeleteDocuments(form);
+                }
             });
         }
 

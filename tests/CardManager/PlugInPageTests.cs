@@ -83,9 +83,7 @@ namespace Tests.CardManager
             ManagerHost.Run(form =>
             {
                 ISmartPlugIn pin = LoadedPlugIns.Load(form, "libPinHandling.dll")[0];
-                string doc = Field<VersionInformation>(form, "_versionInformation").PathToDocumentation + pin.Documentation;
-                Directory.CreateDirectory(Path.GetDirectoryName(doc));
-                File.WriteAllText(doc, "how to use the PIN plug-in");
+                string doc = ManagerHost.ShipDocument(form, pin.Documentation);
                 try
                 {
                     DataGridView grid = Grid(form, "toolStripButtonInstaller");
@@ -94,11 +92,14 @@ namespace Tests.CardManager
                     Assert.True(show.Enabled);
                     show.PerformClick();
                     ucDocView view = Field<Panel>(form, "panelWindow").Controls.OfType<ucDocView>().Single();
-                    Assert.Equal("how to use the PIN plug-in", view.Controls.OfType<RichTextBox>().Single().Text);
+                    Assert.Equal(doc, view.Controls.OfType<RichTextBox>().Single().Text);
+                    // its back button returns to the plug-in page
+                    view.Controls.OfType<Label>().Single().Controls.OfType<Button>().Single().PerformClick();
+                    Assert.Same(grid.Parent, Field<Panel>(form, "panelWindow").Controls.OfType<ucPlugIn>().Single());
                 }
                 finally
                 {
-                    Directory.Delete(Path.GetDirectoryName(doc), true);
+                    ManagerHost.DeleteDocuments(form);
                 }
             });
         }
