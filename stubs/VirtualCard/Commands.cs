@@ -114,6 +114,7 @@ namespace VirtualCard
             if (file == null) return Sw(0x6A82);
             currentEf = file as Ef;
             currentDf = currentEf != null ? currentEf.Parent : (Df)file;
+            if (file.Attr("state") == "deactivated") return Sw(0x6283);
             if (a.P2 == 0x0C) return Sw(0x9000);
             if (a.P2 == 0x08) return Ok(Codec.Tlv(0x64));
             return Ok(Codec.Tlv(a.P2 == 0x00 ? 0x6F : 0x62, file.Fcp()));

@@ -1,5 +1,7 @@
+using System.Collections.Specialized;
 using System.Linq;
 using System.Windows.Forms;
+using App.Strings;
 using libInterface;
 using TCOS_CardManager;
 using Xunit;
@@ -47,6 +49,21 @@ namespace Tests.CardManager
                 });
                 Assert.IsType<progressForm>(shown);
                 Assert.DoesNotContain(Application.OpenForms.Cast<Form>(), f => f is progressForm && f.Visible);
+            });
+        }
+
+        [Fact]
+        public void ElevatedRightsForAPlugInThatDoesNotInitializeTakeItsNodeOut()
+        {
+            ManagerHost.Run(form =>
+            {
+                // the maintenance plug-in declines to initialize under Mono
+                PlugInBase maintenance = (PlugInBase)LoadedPlugIns.Load(form, "libMaintenance.dll")[0];
+                TreeNode reader = ManagerHost.Field<TreeNode>(form, "_readerTreeNode");
+                Assert.NotNull(reader.Nodes[maintenance.Name]);
+                maintenance.throwGlobalCardControl(maintenance, new GlobalCardControlArgs(ControlCode.ElevatedRightsAvailableControlCode,
+                    new NameValueCollection { { StringTable.GetString86(), maintenance.Name }, { StringTable.GetString87(), "key" } }));
+                Assert.Null(reader.Nodes[maintenance.Name]);
             });
         }
 

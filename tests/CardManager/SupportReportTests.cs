@@ -41,12 +41,13 @@ namespace Tests.CardManager
         }
 
         [Fact]
-        public void CardParserWalksASmallTreeOfAVersion2CardWithItsRecords()
+        public void CardParserWalksASmallTreeOfAVersion2CardWithItsRecordsAndSkipsAFileItCannotSelect()
         {
             string image = Path.GetTempFileName();
             File.WriteAllText(image, @"<card atr='3B 86 80 01 80 64 C7 02 01 01 26' type='T' chip='C' memory='4096'>
                 <df fid='3F00'>
                   <ef fid='0001' type='linear' recsize='8'><record>830101 900101</record><record>830102</record></ef>
+                  <ef fid='0009' type='transparent' size='2' state='deactivated'>0000</ef>
                   <df fid='DF01'>
                     <ef fid='0002' type='cyclic' recsize='8'><record>830103 900103</record><record>830104</record></ef>
                     <ef fid='0003' type='transparent' size='2'>0102</ef>
@@ -64,7 +65,7 @@ namespace Tests.CardManager
                         + "</params><directories count=\"1\"><dir fid=\"df01\" fcp=\"6F0A8201388302DF018A0105\"><params>"
                         + "<cyclicfile fid=\"0002\" filesize=\"16\" records=\"2\"><record-number alias=\"03\" serviceclass=\"03\" /><record-number alias=\"04\" /></cyclicfile>"
                         + "</params><files count=\"2\"><file fid=\"0002\" fcp=\"6F128205064100080283020002800200108A0105\" /><file fid=\"0003\" fcp=\"6F0E82010183020003800200028A0105\" /></files></dir></directories>"
-                        + "<files count=\"1\"><file fid=\"0001\" fcp=\"6F128205024100080283020001800200108A0105\" /></files></dir>", mf.OuterXml);
+                        + "<files count=\"2\"><file fid=\"0001\" fcp=\"6F128205024100080283020001800200108A0105\" /></files></dir>", mf.OuterXml);
                 }
             }
             finally

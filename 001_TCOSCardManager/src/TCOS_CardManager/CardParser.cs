@@ -94,6 +94,7 @@ namespace TCOS_CardManager
                 {
                     foreach (string fid in filesinDir)
                     {
+                        fcp = null;
                         // The directory is selected again for every entry so that each file select
                         // starts from the same place, whatever the previous iteration left
                         // selected. Major version 3 parses the response as FCP_TCOS3, and every

@@ -752,7 +752,7 @@ namespace TCOS_CardManager
                     string key = e.Params.Get(StringTable.GetString87());
 
                     // The plug-in's node is replaced at the same index so the tree order is kept.
-                    // If Initialize fails, the node is only removed.
+                    // If Initialize fails, the node is only removed and nothing is selected.
                     if (_readerTreeNode.Nodes.IndexOfKey(name) < 0)
                     {
                         return;
@@ -770,6 +770,10 @@ namespace TCOS_CardManager
                         }
                     }
 
+                    if (_readerTreeNode.Nodes[name] == null)
+                    {
+                        return;
+                    }
                     treeView1.SelectedNode = _readerTreeNode.Nodes[name];
 
                     if (_readerTreeNode.Nodes[name].Nodes[key] != null)

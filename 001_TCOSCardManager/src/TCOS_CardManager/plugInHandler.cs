@@ -134,9 +134,8 @@ namespace TCOS_CardManager
             return null;
         }
         /// <summary>
-        /// Adds an enveloped signature as the last child of the document element. The Key argument
-        /// is only null-checked; the private key of the certificate chosen in the picker is what
-        /// signs.
+        /// Adds an enveloped signature, made with the given key, as the last child of the document
+        /// element.
         /// </summary>
         public static void SignXml(System.Xml.XmlDocument Doc, System.Security.Cryptography.RSA Key)
         {
@@ -148,12 +147,7 @@ namespace TCOS_CardManager
             // Create a SignedXml object.
             System.Security.Cryptography.Xml.SignedXml signedXml = new System.Security.Cryptography.Xml.SignedXml(Doc);
 
-            // If the picker is cancelled, the method returns without signing and without any
-            // error, so callers cannot tell from the result whether signing happened.
-            System.Security.Cryptography.X509Certificates.X509Certificate2 MyCert = selectMyCert();
-            if (MyCert == null)
-                return;
-            signedXml.SigningKey = MyCert.PrivateKey;
+            signedXml.SigningKey = Key;
             System.Security.Cryptography.Xml.Reference reference = new System.Security.Cryptography.Xml.Reference();
 
             // The reference URI comes from the string table; the enveloped transform below removes
@@ -312,7 +306,7 @@ namespace TCOS_CardManager
                             // Modules with no saved entry start activated and in expert mode.
                             tempnew.Activated = true;
                             tempnew.ProfessionalMode = true;
-                            tempnew.NeedsElevatedRights = false;
+                            tempnew.NeedsElevatedRights = (o as ISmartPlugIn).NeedsElevatedRights;
                             tempnew.Ranking = (o as ISmartPlugIn).Ranking;
                             tempnew.Description = (o as ISmartPlugIn).Description;
                             tempnew.Documentation = (o as ISmartPlugIn).Documentation;
@@ -448,9 +442,11 @@ namespace TCOS_CardManager
                     node.AppendChild(plugin);
                 }
 
-                System.Xml.XmlTextWriter xtw = new System.Xml.XmlTextWriter(FileName, null);
-                root.WriteTo(xtw);
-                xtw.Close();
+                using (System.Xml.XmlTextWriter xtw = new System.Xml.XmlTextWriter(FileName, null))
+                {
+                    root.WriteTo(xtw);
+                    xtw.Close();
+                }
             }
             catch (Exception ex)
             {

@@ -238,8 +238,8 @@ namespace TCOS_CardManager
                 // bitmap. For 16x16 this gives a 12x12 circle at (2,2).
                 var r = new Rectangle(2, 2, width - 4, height - 4);
                 graphics.FillEllipse(brush, r);
-                // The Pen is not disposed.
-                graphics.DrawEllipse(new Pen(Brushes.Black), r);  // 1px border width
+                using (Pen pen = new Pen(Brushes.Black))
+                    graphics.DrawEllipse(pen, r);  // 1px border width
             }
             return bitmap;
         }
