@@ -86,12 +86,16 @@ namespace SmartNotifier
             {
                 MessageBox.Show(ex.Message, texts.get(StringTable.CachedText3()), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 // The notifier cannot work without a card factory, so a start-up failure exits the
-                // application.
+                // application. The message loop has not started yet, so Application.Exit alone
+                // does not end it: the exception goes on to TrayHost.Program, which then ends.
                 menuExit_Click(null, null);
+                throw;
             }
-            // Overrides the earlier getNotifierInfoForm check: a loaded customUI makes the item
-            // visible again.
-            menuInfo.Visible = customUI != null;
+            // Without a loaded customUI there is no info form; with one, the check above decided.
+            if (customUI == null)
+            {
+                menuInfo.Visible = false;
+            }
             menuAutostart.Visible = VersionInformation.Win32;
             // The stored value is the assembly path with the same text on both sides. Autostart
             // shows as checked only when it matches exactly, so a moved executable shows as
@@ -407,7 +411,8 @@ namespace SmartNotifier
                 return;
             }
             // CreateSubKey opens the key, or creates it when it is absent, before writing.
-            Registry.CurrentUser.CreateSubKey(StringTable.CachedText38()).SetValue(name, value);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(StringTable.CachedText38()))
+                key.SetValue(name, value);
         }
 
         private static bool IsAutostartSet(string name, string value)
@@ -423,6 +428,7 @@ namespace SmartNotifier
             }
             // A missing value or any other text counts as not set.
             string current = (string)key.GetValue(name);
+            key.Close();
             if (current == null)
             {
                 return false;
@@ -436,7 +442,8 @@ namespace SmartNotifier
             {
                 return;
             }
-            Registry.CurrentUser.CreateSubKey(StringTable.CachedText38()).DeleteValue(name);
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey(StringTable.CachedText38()))
+                key.DeleteValue(name, false);
         }
 
         private void menuOpen_Click(object sender, EventArgs e)

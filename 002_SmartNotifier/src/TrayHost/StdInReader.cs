@@ -130,11 +130,12 @@ namespace TrayHost
                     {
                         if (chr.Length != 0)
                         {
-                            if (EventStdIn != null)
+                            EventHandler<StdInCMD> handler = EventStdIn;
+                            if (handler != null)
                             {
                                 StdInCMD eCMD = new StdInCMD(stdin_cmds.CMD_RAW, chr);
                                 // Payloads are always raised as CMD_RAW.
-                                EventStdIn(this, eCMD);
+                                handler(this, eCMD);
                             }
                         }
                     }
