@@ -154,15 +154,15 @@ namespace libCustomUI
 				}
 				if (!state.HasValue)
 				{
-					pbPritazo.Image = imgPending;
-					pbPritazo.Enabled = true;
+					pbEvent.Image = imgPending;
+					pbEvent.Enabled = true;
 				}
 				else
 				{
 					Cursor = state.Value ? Cursors.AppStarting : Cursors.Default;
-					pbPritazo.Visible = true;
-					pbPritazo.Enabled = true;
-					pbPritazo.Image = state.Value ? imgActive : imgInactive;
+					pbEvent.Visible = true;
+					pbEvent.Enabled = true;
+					pbEvent.Image = state.Value ? imgActive : imgInactive;
 				}
 				pbPritazo.Padding = new Padding(10, 5, 10, 5);
 			}
