@@ -85,16 +85,19 @@ namespace libMaintenance
 
         public override bool Initialize(SmartCard s, VersionInformation ver)
         {
-            // Under Mono this returns before base.Initialize and before the matching
-            // WaitCursorStop.
+            // Under Mono this returns before base.Initialize, after the matching WaitCursorStop.
             throwGlobalCardControl(this, GlobalCardControlArgs.WaitCursorStart(Name));
             if (Helper.IsRunningOnMono())
             {
                 initialized = false;
+                throwGlobalCardControl(this, GlobalCardControlArgs.WaitCursorStop(Name));
                 return false;
             }
             if (!base.Initialize(s, ver))
+            {
+                throwGlobalCardControl(this, GlobalCardControlArgs.WaitCursorStop(Name));
                 return false;
+            }
 
             createStandardTopNode();
             // cm must exist before a certificate node is selected, because readKeyList calls
@@ -163,11 +166,14 @@ namespace libMaintenance
                 FileStream fs = new FileStream(
                     v.PathToConfig + "\\app.xml",
                     FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                if (!fs.CanRead) return false;
-                ds.BeginInit();
-                ds.ReadXml(fs);
-                ds.EndInit();
-                fs.Close();
+                using (fs)
+                {
+                    if (!fs.CanRead) return false;
+                    ds.BeginInit();
+                    ds.ReadXml(fs);
+                    ds.EndInit();
+                    fs.Close();
+                }
                 // The keyconfig table must have exactly nine columns, or the whole list is
                 // rejected.
                 if (ds.Tables["keyconfig"].Columns.Count != 9) return false;

@@ -112,6 +112,7 @@ namespace libMaintenance
         /// </summary>
         public void RefreshMe()
         {
+            if (paramsView != null) paramsView.Dispose();
             panel1.Controls.Clear();
             paramsView = new ucParamsView(StringStore.GetString227(), new mlMaintenance(Languages.de));
             paramsView.Parent = panel1;
@@ -538,6 +539,7 @@ namespace libMaintenance
                 else
                 {
                     MessageBox.Show(myLanguage.get(StringStore.GetString144()), StringStore.GetString65(), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    return false;
                 }
                 k.Close();
                 return true;
@@ -802,13 +804,13 @@ namespace libMaintenance
 
         /// <summary>
         /// Only the four configuring drop-downs depend on the extended view. Reset, profile export
-        /// and refresh are not affected.
+        /// and refresh are not affected. The provider menu stays hidden in the public version.
         /// </summary>
         public override void updateExtended(bool extended)
         {
             toolStripDropDownButtonDisable.Visible = extended;
             toolStripDropDownButtonPrefVelleTro.Visible = extended;
-            toolStripDropDownButtonProvider.Visible = extended;
+            toolStripDropDownButtonProvider.Visible = extended && VersionInformation.Versiontype != VersionType.Public;
             toolStripSplitButtonSignatureHash.Visible = extended;
         }
 
@@ -984,7 +986,7 @@ namespace libMaintenance
         /// </summary>
         private void toolStripButton1_Click(object sender, EventArgs e)
         {
-            RegistryKey rk = Registry.LocalMachine.OpenSubKey(VelleTroRegistry);
+            RegistryKey rk = Registry.LocalMachine.OpenSubKey(VelleTroRegistry, true);
 
             ServiceController sc2 = null;
             ServiceController[] scServices = ServiceController.GetServices();
@@ -1011,7 +1013,7 @@ namespace libMaintenance
             sc2.Stop();
             sc2.WaitForStatus(ServiceControllerStatus.Stopped, new TimeSpan(0, 0, 15));
 
-            rk.SetValue(StringStore.GetString271(), 3407044882714329088L, RegistryValueKind.Binary);
+            rk.SetValue(StringStore.GetString271(), BitConverter.GetBytes(3407044882714329088L), RegistryValueKind.Binary);
             // Flush pushes the value to the registry store before the service starts again, so the
             // restarted service reads the new value.
             rk.Flush();

@@ -235,6 +235,16 @@ namespace Tests
             Assert.Equal(S.GetString52(), Get<ToolStripItem>(page, "toolStripButtonReset").Text);
             page.updateLanguage(Languages.english);
             Assert.Equal(S.GetString53(), Get<ToolStripItem>(page, "toolStripButtonReset").Text);
+
+            // the public version has no provider menu, in the extended view too
+            SmartCard card = Connect(CardHost.MainReader);
+            VersionInformation v = Version(card);
+            v.Versiontype = VersionType.Public;
+            ucCSPConfig publicPage = new ucCSPConfig(Plugin(card, v), card, v);
+            Assert.False(Get<ToolStripItem>(publicPage, "toolStripDropDownButtonProvider").Available);
+            publicPage.updateExtended(true);
+            Assert.False(Get<ToolStripItem>(publicPage, "toolStripDropDownButtonProvider").Available);
+            Assert.True(Get<ToolStripItem>(publicPage, "toolStripDropDownButtonDisable").Available);
         }
     }
 }

@@ -51,7 +51,7 @@ namespace Tests
             List<ControlCode> events = new List<ControlCode>();
             plugIn.GlobalCardControl += (s, e) => events.Add(e.Event);
             Assert.False(plugIn.Initialize(null, null));
-            Assert.Equal(new[] { ControlCode.WaitCursorStartControlCode }, events.ToArray());
+            Assert.Equal(new[] { ControlCode.WaitCursorStartControlCode, ControlCode.WaitCursorStopControlCode }, events.ToArray());
             Assert.Null(plugIn.TopNode);
         }
 

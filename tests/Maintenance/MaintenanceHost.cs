@@ -23,12 +23,12 @@ namespace Tests
         }
 
         /// <summary>
-        /// The version information the card manager hands over: its configuration folder (GetString79
-        /// beside it) and the applications it found on the card.
+        /// The version information the card manager hands over without a custom UI (a test version):
+        /// its configuration folder (GetString79 beside it) and the applications it found on the card.
         /// </summary>
         public static VersionInformation Version(SmartCard card)
         {
-            VersionInformation v = new VersionInformation("test", 1, 0) { Language = Languages.german, ExtendedView = true };
+            VersionInformation v = new VersionInformation("test", 1, 0) { Language = Languages.german, ExtendedView = true, Versiontype = VersionType.Test };
             v.PathToConfig = Path.Combine(CardHost.BinDir, "GetString79") + VersionInformation.Separator;
             v.Applications.AddRange(card.ListApplications());
             v.Applications.AddRange(card.getAdditionalApplications());
