@@ -53,8 +53,9 @@ namespace libPinHandling {
             this.throwGlobalCardControl(this, GlobalCardControlArgs.WaitCursorStart(Name));
 
             // If base initialisation fails, the method returns before the tree is built and before
-            // initialized is set.
+            // initialized is set, after the matching WaitCursorStop.
             if (!base.Initialize(s, ver)) {
+                this.throwGlobalCardControl(this, GlobalCardControlArgs.WaitCursorStop(Name));
                 return false;
             }
 
@@ -191,7 +192,7 @@ namespace libPinHandling {
                                 if (myInfo.ResetBy != CardStrings.CU()) {
                                     PinStatus myAlwaysStatus = this.myCard.getPinStatus(myInfo.ResetByAsByte);
 
-                                    if (!myAlwaysStatus.Found) {
+                                    if (myAlwaysStatus == null || !myAlwaysStatus.Found) {
                                         myInfo.ResetBy = CardStrings.CU();
                                         myInfo.ResetbyName = CardStrings.CU();
                                     }

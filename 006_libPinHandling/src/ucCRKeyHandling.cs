@@ -90,6 +90,7 @@ namespace libPinHandling {
             
             // The old view is removed before the new one is attached, so reloads do not stack
             // views in the panel.
+            while (myPnlCrKeyDRecord.Controls.Count > 0) myPnlCrKeyDRecord.Controls[0].Dispose();
             myPnlCrKeyDRecord.Controls.Clear();
             daPar.Parent = myPnlCrKeyDRecord;
             daPar.Dock = DockStyle.Fill;
@@ -112,8 +113,7 @@ namespace libPinHandling {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void myTsbWrite_Click(object sender, EventArgs e) { 
-            CRKeyEnter daDialog = new CRKeyEnter(this.myLanguage.get(CardStrings.bi()));
-            
+            using (CRKeyEnter daDialog = new CRKeyEnter(this.myLanguage.get(CardStrings.bi())))
             if (daDialog.ShowDialog() == DialogResult.OK) {
                 // The key is entered as a hex string and converted to bytes before authentication.
                 // The result is reported only as a two-second notification.
@@ -138,13 +138,11 @@ namespace libPinHandling {
         /// <param name="sender"></param>
         /// <param name="e"></param>
         private void myTsbLoad_Click(object sender, EventArgs e) {
-            CRKeyEnter daDialog = new CRKeyEnter(this.myLanguage.get(CardStrings.bi()));
-            
+            using (CRKeyEnter daDialog = new CRKeyEnter(this.myLanguage.get(CardStrings.bi())))
             if (daDialog.ShowDialog() == DialogResult.OK) {
                 // The current key must authenticate before the dialog for the new key opens.
                 if (this.myCard.AuthenticateCR(this.myInfo.IDAsByte, SBConvert.HexStringToByte(daDialog.MyKey)).Success) {
-                    CRKeyChange daDialog2 = new CRKeyChange(this.myLanguage.get(CardStrings.bK()));
-                    
+                    using (CRKeyChange daDialog2 = new CRKeyChange(this.myLanguage.get(CardStrings.bK())))
                     if (daDialog2.ShowDialog() == DialogResult.OK) {
                         // The master file is selected first, so the key file ID is resolved from
                         // there.

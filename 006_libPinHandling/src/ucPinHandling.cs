@@ -74,11 +74,11 @@ namespace libPinHandling
         public override void updateLanguage(Languages l)
         {
             base.updateLanguage(l);
-            tsbVerifyPIN.Text = myLanguage.get("TsbChangePIN");
-            tsbChangePIN.Text = myLanguage.get("TsbDefaultPIN");
-            tsbResetPIN.Text = myLanguage.get("TsbVerifyPIN");
+            tsbVerifyPIN.Text = myLanguage.get("TsbVerifyPIN");
+            tsbChangePIN.Text = myLanguage.get("TsbChangePIN");
+            tsbResetPIN.Text = myLanguage.get("TsbResetPIN");
             tsbInitPIN.Text = myLanguage.get("TsbInitPIN");
-            mnuUnblock.Text = myLanguage.get("TsbResetPIN");
+            mnuUnblock.Text = myLanguage.get("TsbDefaultPIN");
             tsbShowPUK.Text = myLanguage.get("TsbShowPUK");
             tsbDelPUK.Text = myLanguage.get("TsbDeletePUK");
             ReloadInternalData();
@@ -277,13 +277,14 @@ namespace libPinHandling
             // With a pin pad, the login runs on a thread-pool thread through BeginInvoke while the
             // modal wait dialog keeps the UI thread busy. callBackMethod closes the dialog when
             // the call finishes, and EndInvoke then collects the result and the out parameter. The
-            // call has to be started before ShowDialog, because ShowDialog does not return until
-            // the dialog is closed.
+            // call is started when the dialog is shown, because ShowDialog does not return until
+            // the dialog is closed, and a call that ended before then would find no dialog to close.
             if (myParent.v.UsePinPad)
             {
                 PinLoginDelegate d = new PinLoginDelegate(UI.UIFunctions.doPinLogin);
-                IAsyncResult Dummy = d.BeginInvoke(0, @"", mySmartCard, 6, 18, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null);
                 myPadDialog = new UI.PinEnterPinPad(myLanguage.get("DoLogin"));
+                IAsyncResult Dummy = null;
+                myPadDialog.Shown += delegate { Dummy = d.BeginInvoke(0, @"", mySmartCard, 6, 18, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null); };
                 myPadDialog.ShowDialog();
                 Ret = d.EndInvoke(out rule, Dummy);
             }
@@ -317,8 +318,9 @@ namespace libPinHandling
                 if (myParent.v.UsePinPad && !isERPCard())
                 {
                     PinLoginDelegate d = new PinLoginDelegate(UI.UIFunctions.doPinLogin);
-                    IAsyncResult Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null);
                     myPadDialog = new UI.PinEnterPinPad(myLanguage.get("DoLogin"));
+                    IAsyncResult Dummy = null;
+                    myPadDialog.Shown += delegate { Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null); };
                     myPadDialog.ShowDialog();
                     Ret = d.EndInvoke(out rule, Dummy);
                 }
@@ -456,10 +458,11 @@ namespace libPinHandling
                 if (myParent.v.UsePinPad)
                 {
                     PinLoginDelegate d = new PinLoginDelegate(UI.UIFunctions.doPinChange);
-                    IAsyncResult Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null);
                     // The pin-pad prompt asks for the old PIN, confirmation and the new PIN,
                     // because the reader collects all three entries.
                     myPadDialog = new UI.PinEnterPinPad(@"Alte " + myLanguage.get("DoLogin") + SBConvert.NewLine + myLanguage.get("EnterPIC") + SBConvert.NewLine + myLanguage.get("EnterPinNew"));
+                    IAsyncResult Dummy = null;
+                    myPadDialog.Shown += delegate { Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null); };
                     myPadDialog.ShowDialog();
                     Ret = d.EndInvoke(out rule, Dummy);
                 }
@@ -571,7 +574,7 @@ namespace libPinHandling
             }
             // On ERP cards this branch is skipped, so its SigG prompt does not run here. changePin
             // asks for it again.
-            if (checkSigG() && !isERPCard())
+            if (!isERPCard() && checkSigG())
             {
                 if (!myPinInfo.GlobalPin)
                 {
@@ -582,8 +585,9 @@ namespace libPinHandling
                 if (myParent.v.UsePinPad)
                 {
                     PinInitDelegate d = new PinInitDelegate(UI.UIFunctions.doPinInit);
-                    IAsyncResult Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, myPinInfo.NullPin, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, out rule, callBackMethod, null);
                     myPadDialog = new UI.PinEnterPinPad(@"Alte " + myLanguage.get("DoLogin") + SBConvert.NewLine + myLanguage.get("EnterPIC") + SBConvert.NewLine + myLanguage.get("EnterPinNew"));
+                    IAsyncResult Dummy = null;
+                    myPadDialog.Shown += delegate { Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, myPinInfo.NullPin, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, out rule, callBackMethod, null); };
                     myPadDialog.ShowDialog();
                     Ret = d.EndInvoke(out rule, Dummy);
                 }
@@ -746,8 +750,9 @@ namespace libPinHandling
                     if (myParent.v.UsePinPad)
                     {
                         PinResetDelegate d = new PinResetDelegate(UI.UIFunctions.doPinReset);
-                        IAsyncResult Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, myPinInfo.ResetbyName, mySmartCard, resetMinLen, resetMaxLen, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, out rule, callBackMethod, null);
                         myPadDialog = new UI.PinEnterPinPad(myLanguage.get("DoResetBy") + myPinInfo.ResetbyName + SBConvert.NewLine + myLanguage.get("RightToReset") + myPinInfo.Name + SBConvert.NewLine + myLanguage.get("FollowingFor") + myPinInfo.Name);
+                        IAsyncResult Dummy = null;
+                        myPadDialog.Shown += delegate { Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, myPinInfo.ResetbyName, mySmartCard, resetMinLen, resetMaxLen, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, out rule, callBackMethod, null); };
                         myPadDialog.ShowDialog();
                         Ret = d.EndInvoke(out rule, Dummy);
                     }
@@ -848,8 +853,9 @@ namespace libPinHandling
                     if (myParent.v.UsePinPad)
                     {
                         PinResetHbaDelegate d = new PinResetHbaDelegate(UI.UIFunctions.doPinResetHBA);
-                        IAsyncResult Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, myPinInfo.ResetbyName, mySmartCard, resetMinLen, resetMaxLen, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, bAdminPersonalization, callBackMethod, null);
                         myPadDialog = new UI.PinEnterPinPad(myLanguage.get("DoResetBy") + myPinInfo.ResetbyName + SBConvert.NewLine + myLanguage.get("RightToReset") + myPinInfo.Name + SBConvert.NewLine + myLanguage.get("FollowingFor") + myPinInfo.Name);
+                        IAsyncResult Dummy = null;
+                        myPadDialog.Shown += delegate { Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, myPinInfo.ResetbyName, mySmartCard, resetMinLen, resetMaxLen, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, bAdminPersonalization, callBackMethod, null); };
                         myPadDialog.ShowDialog();
                         Ret = d.EndInvoke(out rule, Dummy);
                     }
@@ -963,8 +969,9 @@ namespace libPinHandling
                 if (myParent.v.UsePinPad)
                 {
                     PinLoginDelegate d = new PinLoginDelegate(UI.UIFunctions.doPinLogin);
-                    IAsyncResult Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null);
                     myPadDialog = new UI.PinEnterPinPad(myLanguage.get("DoLogin"));
+                    IAsyncResult Dummy = null;
+                    myPadDialog.Shown += delegate { Dummy = d.BeginInvoke(myPinByte, myPinInfo.Name, mySmartCard, myPinInfo.MinLen, myPinInfo.MaxLen, myParent.v.UsePinPad, myParent.v.PathToConfig, false, out rule, callBackMethod, null); };
                     myPadDialog.ShowDialog();
                     Ret = d.EndInvoke(out rule, Dummy);
                 }

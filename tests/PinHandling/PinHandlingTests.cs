@@ -55,6 +55,8 @@ namespace Tests.PinHandling
                 p.Open("CY PIN");
                 Assert.Equal("2", p.Rows()["RetryCounter"]);
                 Assert.Equal("Cy PUK", p.Rows()["ResetBy"]);
+                Assert.Equal(new[] { "TsbVerifyPIN", "TsbChangePIN", "TsbResetPIN", "TsbInitPIN", "TsbDefaultPIN" },
+                    new[] { "tsbVerifyPIN", "tsbChangePIN", "tsbResetPIN", "tsbInitPIN", "mnuUnblock" }.Select(i => p.Item(i).Text));
                 Assert.Equal("Admin key", p.Rows()["UnblockByCR"]);
                 Assert.Equal(new[] { "SecretOBO", "ResetByCRKey" }, ((ToolStripDropDownButton)p.Item("mnuUnblock")).DropDownItems.Cast<ToolStripItem>().Select(i => i.Tag));
                 // a PIN not yet set: no counter, only initialising
@@ -73,6 +75,20 @@ namespace Tests.PinHandling
                 p.Open("CY PIN");
                 p.Click("tsbVerifyPIN", new[] { "123456" });
                 Assert.Equal("VerifyOK", p.Notes.Last());
+                // with the pin pad on, the wait dialog closes when the call ends (this reader has no
+                // pad, so it ends at once, the second time before the dialog is up); a dialog still
+                // open after 10 s is closed and counted
+                p.PlugIn.v.UsePinPad = true;
+                bool stuck = false;
+                using (Timer guard = new Timer { Interval = 10000 })
+                {
+                    guard.Tick += delegate { foreach (Form f in Application.OpenForms.OfType<libSmartCard.UI.PinEnterPinPad>().ToArray()) { stuck = true; f.Close(); } };
+                    guard.Start();
+                    Assert.Empty(p.Click("tsbVerifyPIN"));
+                    Assert.Empty(p.Click("tsbVerifyPIN"));
+                }
+                Assert.False(stuck, "the pin-pad dialog stayed open");
+                p.PlugIn.v.UsePinPad = false;
                 p.Click("tsbVerifyPIN", new[] { "111111" });
                 Assert.Equal("VerifyError", p.Notes.Last());
                 Assert.Equal("2", p.Rows()["RetryCounter"]);
