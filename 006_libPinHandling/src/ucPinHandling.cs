@@ -168,6 +168,7 @@ namespace libPinHandling
             }
             // The old view is removed first, otherwise every reload would stack another view into
             // the panel.
+            while (panMain.Controls.Count > 0) panMain.Controls[0].Dispose();
             panMain.Controls.Clear();
             myPar.Parent = panMain;
             myPar.Dock = DockStyle.Fill;
