@@ -1,5 +1,5 @@
 /* user32 stand-in: RegisterWindowMessageW for the notifier (002) under Mono on Linux, where user32.dll
- * does not exist. Mapped for SmartNotifier.exe by the dllmap in 002_SmartNotifier/App.config; built
+ * does not exist. Mapped for SmartNotifier.exe by the dllmap in SmartNotifier/App.config; built
  * into bin/libuser32.so by SmartNotifier.csproj (gcc).
  *
  * As on Windows, a registered message name gets one id in 0xC000-0xFFFF that stays the same for every
