@@ -22,8 +22,7 @@ namespace Startup
 		{
 			get
 			{
-				bool flag = object.ReferenceEquals(LocalizedStrings.resourceMan, null);
-				if (flag)
+				if (object.ReferenceEquals(LocalizedStrings.resourceMan, null))
 				{
 					global::System.Resources.ResourceManager resourceManager = new global::System.Resources.ResourceManager("A.h", typeof(LocalizedStrings).Assembly);
 					LocalizedStrings.resourceMan = resourceManager;
@@ -114,6 +113,6 @@ namespace Startup
             return AppSettings.defaultInstance;
         }
 
-        private static AppSettings defaultInstance = (AppSettings)SettingsBase.Synchronized((SettingsBase)new AppSettings());
+        private static AppSettings defaultInstance = (AppSettings)SettingsBase.Synchronized(new AppSettings());
     }
 }

@@ -1279,7 +1279,7 @@ namespace TCOS_CardManager
                 }
                 else
                 {
-                    ((ucLanguage)_ParamsView).updateLanguage(_lang.Language);
+                    _ParamsView.updateLanguage(_lang.Language);
                 }
 
                 this.OnUserControlChanged(this, new UserControlChangedArgs(_ParamsView));
