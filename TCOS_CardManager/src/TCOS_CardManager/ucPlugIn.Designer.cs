@@ -90,7 +90,7 @@ namespace TCOS_CardManager
 			this.dgvPlugins.SelectionMode = global::System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
 			this.dgvPlugins.Size = new global::System.Drawing.Size(707, 326);
 			this.dgvPlugins.TabIndex = 3;
-			this.dgvPlugins.SelectionChanged += new global::System.EventHandler(this.toggleComboBoxNation_MouseHover);
+			this.dgvPlugins.SelectionChanged += new global::System.EventHandler(this.dgvPlugins_SelectionChanged);
 			this.columnRanking.AutoSizeMode = global::System.Windows.Forms.DataGridViewAutoSizeColumnMode.DisplayedCells;
 			this.columnRanking.HeaderText = StringTable.GetString541();
 			this.columnRanking.MaxInputLength = 6;

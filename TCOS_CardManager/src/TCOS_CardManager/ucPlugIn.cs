@@ -271,10 +271,9 @@ namespace TCOS_CardManager
         /// </summary>
         /// <param name="sender">Aufrufer der Methode, wird unabhängig vom Typ akzeptiert.</param>
         /// <param name="e">Informationen über das Ereignis SelectionChanged.</param>
-        void toggleComboBoxNation_MouseHover(object sender, System.EventArgs e)
+        void dgvPlugins_SelectionChanged(object sender, System.EventArgs e)
         {
-            // Runs on the grid's SelectionChanged event despite its name. All three buttons start
-            // disabled, so with no valid selection they stay off.
+            // All three buttons start disabled, so with no valid selection they stay off.
             _ActivatePlugIn.Enabled = false;
             _DeactivatePlugIn.Enabled = false;
             _ShowDocumentation.Enabled = false;
