@@ -1613,12 +1613,12 @@ namespace TCOS_CardManager
             setTexts();
         }
 
-        private void languageMenuItem_Click(object sender, EventArgs e)
+        private void englishMenuItem_Click(object sender, EventArgs e)
         {           
             switchToLanguage(Languages.english);
         }
 
-        private void germanMenuItem2_Click(object sender, EventArgs e)
+        private void germanMenuItem_Click(object sender, EventArgs e)
         {
             switchToLanguage(Languages.german);
         }
@@ -2588,14 +2588,14 @@ namespace TCOS_CardManager
             this.englishMenuItem.Name = StringTable.GetString397();
             this.englishMenuItem.Size = new System.Drawing.Size(118, 22);
             this.englishMenuItem.Text = StringTable.GetString398();
-            this.englishMenuItem.Click += new System.EventHandler(this.languageMenuItem_Click);
+            this.englishMenuItem.Click += new System.EventHandler(this.englishMenuItem_Click);
             // 
             // germanMenuItem
             // 
             this.germanMenuItem.Name = StringTable.GetString399();
             this.germanMenuItem.Size = new System.Drawing.Size(118, 22);
             this.germanMenuItem.Text = StringTable.GetString400();
-            this.germanMenuItem.Click += new System.EventHandler(this.germanMenuItem2_Click);
+            this.germanMenuItem.Click += new System.EventHandler(this.germanMenuItem_Click);
             // 
             // toolsMenuItem
             // 
