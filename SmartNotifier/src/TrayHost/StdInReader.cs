@@ -20,14 +20,14 @@ namespace TrayHost
         /// </summary>
         public void AddDataReceived(EventHandler<StdInCMD> handler)
         {
-            EventHandler<StdInCMD> log, tmp;
-            log = this.EventStdIn;
+            EventHandler<StdInCMD> current, expected;
+            current = this.EventStdIn;
             do
             {
-                tmp = log;
-                EventHandler<StdInCMD> newHandler = (EventHandler<StdInCMD>)Delegate.Combine(tmp, handler);
-                log = System.Threading.Interlocked.CompareExchange(ref this.EventStdIn, newHandler, tmp);
-            } while (log != tmp);
+                expected = current;
+                EventHandler<StdInCMD> newHandler = (EventHandler<StdInCMD>)Delegate.Combine(expected, handler);
+                current = System.Threading.Interlocked.CompareExchange(ref this.EventStdIn, newHandler, expected);
+            } while (current != expected);
         }
 
         /// <summary>
@@ -35,15 +35,15 @@ namespace TrayHost
         /// </summary>
         public void RemoveDataReceived(EventHandler<StdInCMD> handler)
         {
-            EventHandler<StdInCMD> log, tmp;
-            log = this.EventStdIn;
+            EventHandler<StdInCMD> current, expected;
+            current = this.EventStdIn;
             do
             {
-                tmp = log;
-                EventHandler<StdInCMD> newHandler = (EventHandler<StdInCMD>)Delegate.Remove(tmp, handler);
+                expected = current;
+                EventHandler<StdInCMD> newHandler = (EventHandler<StdInCMD>)Delegate.Remove(expected, handler);
 
-                log = System.Threading.Interlocked.CompareExchange(ref this.EventStdIn, newHandler, tmp);
-            } while (log != tmp);
+                current = System.Threading.Interlocked.CompareExchange(ref this.EventStdIn, newHandler, expected);
+            } while (current != expected);
         }
 
 
