@@ -250,7 +250,7 @@ namespace SmartNotifier
         {
             notifyIcon.BalloonTipTitle = StringTable.CachedText16();
             notifyIcon.BalloonTipText = string.Concat(new object[] { StringTable.CachedText17(), e.MyCMD, StringTable.CachedText18(), e.DataString });
-            StdInReader.WriteOutput((JToken)GetReaderNames(e));
+            StdInReader.WriteOutput(GetReaderNames(e));
             notifyIcon.ShowBalloonTip(1);
         }
 
