@@ -25,19 +25,13 @@ namespace libCustomUI
 			{
 				// Only runs when version info is given; with null the box keeps only its designer
 				// text, which is empty.
-				RichTextBox richTextBox = rtbVersion;
-				richTextBox.Text = richTextBox.Text + v.VersionName + GlobalSuppress.InfoLanguageSensitive;
-				RichTextBox richTextBox2 = rtbVersion;
-				richTextBox2.Text = richTextBox2.Text + l.get(GlobalSuppress.Commons1) + GlobalSuppress.Colon + v.Versiontype + GlobalSuppress.InfoLanguageSensitive;
-				// Each entry is appended, so order here is the display order; lines 31-40 must
-				// stay together to build one text.
+				rtbVersion.Text += v.VersionName + GlobalSuppress.InfoLanguageSensitive;
+				rtbVersion.Text += l.get(GlobalSuppress.Commons1) + GlobalSuppress.Colon + v.Versiontype + GlobalSuppress.InfoLanguageSensitive;
+				// Each entry is appended, so order here is the display order.
 				rtbVersion.Text += l.get(GlobalSuppress.Commons2) + GlobalSuppress.Colon + v.VersionString + GlobalSuppress.InfoLineEnd;
-				RichTextBox richTextBox3 = rtbVersion;
-				richTextBox3.Text = richTextBox3.Text + GlobalSuppress.InfoInterfaceVersion + VersionString(typeof(ISmartPlugIn)) + GlobalSuppress.InfoLanguageFree;
-				RichTextBox richTextBox4 = rtbVersion;
-				richTextBox4.Text = richTextBox4.Text + GlobalSuppress.InfoDriverVersion + VersionString(typeof(pcscWrapper.pcscWrapperLocal)) + GlobalSuppress.InfoLanguageFree;
-				RichTextBox richTextBox5 = rtbVersion;
-				richTextBox5.Text = richTextBox5.Text + GlobalSuppress.InfoLibraryVersion + VersionString(typeof(CardFactory)) + GlobalSuppress.CloseInfoLang;
+				rtbVersion.Text += GlobalSuppress.InfoInterfaceVersion + VersionString(typeof(ISmartPlugIn)) + GlobalSuppress.InfoLanguageFree;
+				rtbVersion.Text += GlobalSuppress.InfoDriverVersion + VersionString(typeof(pcscWrapper.pcscWrapperLocal)) + GlobalSuppress.InfoLanguageFree;
+				rtbVersion.Text += GlobalSuppress.InfoLibraryVersion + VersionString(typeof(CardFactory)) + GlobalSuppress.CloseInfoLang;
 			}
 		}
 
