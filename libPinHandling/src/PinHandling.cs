@@ -124,7 +124,7 @@ namespace libPinHandling {
                                 // The application must be selected so that the following
                                 // getPinStatus reads this PIN inside that application. The
                                 // response is not checked.
-                                CardResponse myResult = this.myCard.SelectApplicationbyAppID(myInfo.AID);
+                                this.myCard.SelectApplicationbyAppID(myInfo.AID);
 
                                 // Application nodes are keyed by AppName, so several PINs of one
                                 // application share a single parent node.
