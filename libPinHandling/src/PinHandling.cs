@@ -190,9 +190,9 @@ namespace libPinHandling {
                                 // and ResetbyName are reset to the CU value. This changes the
                                 // PinInfo held in myGlobals, so later views see the cleared value.
                                 if (myInfo.ResetBy != CardStrings.CU()) {
-                                    PinStatus myAlwaysStatus = this.myCard.getPinStatus(myInfo.ResetByAsByte);
+                                    PinStatus myResetByStatus = this.myCard.getPinStatus(myInfo.ResetByAsByte);
 
-                                    if (myAlwaysStatus == null || !myAlwaysStatus.Found) {
+                                    if (myResetByStatus == null || !myResetByStatus.Found) {
                                         myInfo.ResetBy = CardStrings.CU();
                                         myInfo.ResetbyName = CardStrings.CU();
                                     }
