@@ -1107,9 +1107,9 @@ namespace libPinHandling
                             if (resp.Response.Length == 128)
                             {
                                 int currentPos = 0;
-                                foreach (byte botBy in resp.Response)
+                                foreach (byte responseByte in resp.Response)
                                 {
-                                    if (botBy != 0x00) { break; }
+                                    if (responseByte != 0x00) { break; }
                                     currentPos++;
                                 }
                                 byte[] pukByteValues = new byte[resp.Response.Length - currentPos];
