@@ -11,8 +11,8 @@ namespace libInterface
         /// <summary>
         /// Holds the payload as given; null or empty input leaves it null.
         /// </summary>
-        private stdin_cmds io;
-        private char[] iP;
+        private stdin_cmds command;
+        private char[] payload;
 
         /// <summary>
         /// Initializes a new instance of the StdInCMD.
@@ -25,8 +25,8 @@ namespace libInterface
             MyCMD = CMD;
             if (Data != null && Data.Length > 0)
             {
-                iP = new char[Data.Length];
-                Data.CopyTo(iP, 0);
+                payload = new char[Data.Length];
+                Data.CopyTo(payload, 0);
             }
         }
 
@@ -50,9 +50,9 @@ namespace libInterface
         /// </summary>
         public char[] pbData
         {
-            get { return iP; }
+            get { return payload; }
             // The setter stores the array reference as given; only the constructor copies.
-            set { iP = value; }
+            set { payload = value; }
         }
 
         /// <summary>
@@ -60,8 +60,8 @@ namespace libInterface
         /// </summary>
         public stdin_cmds MyCMD
         {
-            get { return io; }
-            set { io = value; }
+            get { return command; }
+            set { command = value; }
         }
     }
 }
