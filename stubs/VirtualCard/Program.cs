@@ -9,7 +9,7 @@
 //   mono VirtualCard.exe [--host H] [--port P] [--image FILE]
 //   (defaults: 127.0.0.1, $VPCD_PORT or 35963, card.xml beside the exe)
 //
-// Command set (see /work/tools/CARD-PROTOCOL.md; Commands.cs holds one case per command):
+// Command set (Commands.cs holds one case per command):
 //   00 A4 SELECT          P1 00 MF/FID, 01 DF, 02 EF, 04 AID, 08 path; P2 00 FCI, 04 FCP, 08 FMD, 0C none;
 //                         a file with state="deactivated" answers 62 83 (selected file deactivated)
 //   00 B0 READ BINARY     00 D6 UPDATE BINARY     (transparent EF, offset P1P2)
