@@ -1,4 +1,4 @@
-/* user32 stand-in: RegisterWindowMessageW for the notifier (002) under Mono on Linux, where user32.dll
+/* user32 stand-in: RegisterWindowMessageW for the notifier (SmartNotifier) under Mono on Linux, where user32.dll
  * does not exist. Mapped for SmartNotifier.exe by the dllmap in SmartNotifier/App.config; built
  * into bin/libuser32.so by SmartNotifier.csproj (gcc).
  *
