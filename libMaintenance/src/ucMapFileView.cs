@@ -47,9 +47,9 @@ namespace libMaintenance
         private DataGridViewTextBoxColumn mclIndex;
         private DataGridViewCheckBoxColumn mclValid;
         private DataGridViewCheckBoxColumn mclKeyValid;
+        private ToolStripButton toolStripButtonDisplay;
         private ToolStripButton toolStripButtonRefresh;
         private ToolStripButton toolStripButtonImport;
-        private ToolStripButton toolStripButtonDelete;
         private ToolStripButton toolStripButtonSetActive;
 
         /// <summary>
@@ -119,11 +119,11 @@ namespace libMaintenance
         public override void updateLanguage(Languages l)
         {
             base.updateLanguage(l);
-            this.toolStripButtonRefresh.Text = this.myLanguage.getOrNot(StringStore.GetString39());
-            this.toolStripButtonImport.Text = this.myLanguage.getOrNot(StringStore.GetString51());
-            this.toolStripButtonDelete.Text = this.myLanguage.getOrNot(StringStore.GetString54());
+            this.toolStripButtonDisplay.Text = this.myLanguage.getOrNot(StringStore.GetString39());
+            this.toolStripButtonRefresh.Text = this.myLanguage.getOrNot(StringStore.GetString51());
+            this.toolStripButtonImport.Text = this.myLanguage.getOrNot(StringStore.GetString54());
             this.toolStripButtonSetActive.Text = this.myLanguage.getOrNot(StringStore.GetString34());
-            this.toolStripButtonImport.Text = this.myLanguage.getOrNot(StringStore.GetString57());
+            this.toolStripButtonRefresh.Text = this.myLanguage.getOrNot(StringStore.GetString57());
             
             this.label26.Text = this.myLanguage.get(StringStore.GetString147());
         }
@@ -157,15 +157,15 @@ namespace libMaintenance
             // would fail here.
             bool flag = (bool) this.dataGridView.SelectedRows[0].Cells[StringStore.GetString314()].Value;
             bool flag2 = (bool) this.dataGridView.SelectedRows[0].Cells[StringStore.GetString315()].Value;
-            this.toolStripButtonRefresh.Enabled = flag;
+            this.toolStripButtonDisplay.Enabled = flag;
             if ((info == null) & flag)
             {
-                this.toolStripButtonDelete.Enabled = true;
+                this.toolStripButtonImport.Enabled = true;
                 this.toolStripButtonSetActive.Enabled = false;
             }
             else
             {
-                this.toolStripButtonDelete.Enabled = !info.Valid & flag;
+                this.toolStripButtonImport.Enabled = !info.Valid & flag;
                 // Making a container the default needs a certificate, a valid container that is
                 // not already the default, and a card that is not ECC.
                 if ((!info.Default & flag) && (info.Valid && !this.sc.isECC))
@@ -368,9 +368,9 @@ namespace libMaintenance
             this.mclValid = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.mclKeyValid = new System.Windows.Forms.DataGridViewCheckBoxColumn();
             this.toolStrip4 = new System.Windows.Forms.ToolStrip();
+            this.toolStripButtonDisplay = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonRefresh = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonImport = new System.Windows.Forms.ToolStripButton();
-            this.toolStripButtonDelete = new System.Windows.Forms.ToolStripButton();
             this.toolStripButtonSetActive = new System.Windows.Forms.ToolStripButton();
             this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
             this.aPanel = new System.Windows.Forms.Panel();
@@ -549,9 +549,9 @@ namespace libMaintenance
             this.toolStrip4.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
             this.toolStrip4.ImageScalingSize = new System.Drawing.Size(32, 32);
             this.toolStrip4.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.toolStripButtonDisplay,
             this.toolStripButtonRefresh,
             this.toolStripButtonImport,
-            this.toolStripButtonDelete,
             this.toolStripButtonSetActive});
             this.toolStrip4.Location = new System.Drawing.Point(0, 0);
             this.toolStrip4.Name = StringStore.GetString272();
@@ -560,37 +560,37 @@ namespace libMaintenance
             this.toolStrip4.TabIndex = 7;
             this.toolStrip4.Text = StringStore.GetString272();
             // 
+            // toolStripButtonDisplay
+            // 
+            this.toolStripButtonDisplay.Image = ((System.Drawing.Image)(resources.GetObject(StringStore.GetString331())));
+            this.toolStripButtonDisplay.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.toolStripButtonDisplay.Name = StringStore.GetString39();
+            this.toolStripButtonDisplay.Size = new System.Drawing.Size(108, 51);
+            this.toolStripButtonDisplay.Text = StringStore.GetString332();
+            this.toolStripButtonDisplay.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
+            this.toolStripButtonDisplay.Click += new System.EventHandler(this.toolStripButtonDisplay_Click);
+            // 
             // toolStripButtonRefresh
             // 
-            this.toolStripButtonRefresh.Image = ((System.Drawing.Image)(resources.GetObject(StringStore.GetString331())));
+            this.toolStripButtonRefresh.Image = ((System.Drawing.Image)(resources.GetObject(StringStore.GetString303())));
             this.toolStripButtonRefresh.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolStripButtonRefresh.Name = StringStore.GetString39();
-            this.toolStripButtonRefresh.Size = new System.Drawing.Size(108, 51);
-            this.toolStripButtonRefresh.Text = StringStore.GetString332();
+            this.toolStripButtonRefresh.Name = StringStore.GetString57();
+            this.toolStripButtonRefresh.Size = new System.Drawing.Size(79, 51);
+            this.toolStripButtonRefresh.Text = StringStore.GetString58();
             this.toolStripButtonRefresh.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.toolStripButtonRefresh.Click += new System.EventHandler(this.toolStripButtonDisplay_Click);
+            this.toolStripButtonRefresh.ToolTipText = StringStore.GetString58();
+            this.toolStripButtonRefresh.Click += new System.EventHandler(this.toolStripButtonRefresh_Click);
             // 
             // toolStripButtonImport
             // 
-            this.toolStripButtonImport.Image = ((System.Drawing.Image)(resources.GetObject(StringStore.GetString303())));
+            this.toolStripButtonImport.Image = ((System.Drawing.Image)(resources.GetObject(StringStore.GetString333())));
             this.toolStripButtonImport.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolStripButtonImport.Name = StringStore.GetString57();
-            this.toolStripButtonImport.Size = new System.Drawing.Size(79, 51);
-            this.toolStripButtonImport.Text = StringStore.GetString58();
+            this.toolStripButtonImport.Name = StringStore.GetString54();
+            this.toolStripButtonImport.Size = new System.Drawing.Size(73, 51);
+            this.toolStripButtonImport.Text = StringStore.GetString55();
             this.toolStripButtonImport.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.toolStripButtonImport.ToolTipText = StringStore.GetString58();
-            this.toolStripButtonImport.Click += new System.EventHandler(this.toolStripButtonRefresh_Click);
-            // 
-            // toolStripButtonDelete
-            // 
-            this.toolStripButtonDelete.Image = ((System.Drawing.Image)(resources.GetObject(StringStore.GetString333())));
-            this.toolStripButtonDelete.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.toolStripButtonDelete.Name = StringStore.GetString54();
-            this.toolStripButtonDelete.Size = new System.Drawing.Size(73, 51);
-            this.toolStripButtonDelete.Text = StringStore.GetString55();
-            this.toolStripButtonDelete.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.toolStripButtonDelete.ToolTipText = StringStore.GetString55();
-            this.toolStripButtonDelete.Click += new System.EventHandler(this.toolStripButtonImport_Click);
+            this.toolStripButtonImport.ToolTipText = StringStore.GetString55();
+            this.toolStripButtonImport.Click += new System.EventHandler(this.toolStripButtonImport_Click);
             // 
             // toolStripButtonSetActive
             // 

@@ -84,8 +84,8 @@ namespace Tests
         {
             SmartCard card = Connect(CardHost.MainReader);
             ucMapFileView view = Open(Plugin(card, Version(card)));
-            // The buttons' handlers: Refresh shows the certificate, Delete activates the container.
-            string[] buttons = { "toolStripButtonRefresh", "toolStripButtonDelete", "toolStripButtonSetActive" };
+            // The buttons' handlers: Display shows the certificate, Import activates the container.
+            string[] buttons = { "toolStripButtonDisplay", "toolStripButtonImport", "toolStripButtonSetActive" };
             bool[][] enabled = new bool[3][];
             for (int row = 0; row < 3; row++)
             {
@@ -105,7 +105,7 @@ namespace Tests
             Select(view, 0);
             X509Certificate2 cert = CertificateManager.LoadCert(card, CSP.AIDCSP, "C001");
             Assert.Equal("CN=Test Signature, O=Stand-in card", cert.Subject);
-            Exception e = Record.Exception(() => Click(view, "toolStripButtonRefresh"));
+            Exception e = Record.Exception(() => Click(view, "toolStripButtonDisplay"));
             Assert.IsType<NotImplementedException>(e);
             Assert.Contains("X509Certificate2UI.DisplayCertificate", e.StackTrace);
             Assert.Contains("X509Certificate2UI", e.StackTrace);
@@ -121,7 +121,7 @@ namespace Tests
             tree.SelectedNode = m.TopNode.Nodes[S.GetString72()];
             ucMapFileView view = Open(m);
             TreeNode before = tree.SelectedNode;
-            Click(view, "toolStripButtonImport");
+            Click(view, "toolStripButtonRefresh");
             // The nodes were built anew and the certificate node selected again (the host answers
             // that with NodeSelected, which builds a new page).
             Assert.NotSame(before, tree.SelectedNode);
@@ -159,7 +159,7 @@ namespace Tests
             using (new CardHost())
             {
                 SmartCard card = Connect(CardHost.Reader);
-                ucMapFileView view = ClickOnRow(card, 2, "C003", "toolStripButtonDelete");
+                ucMapFileView view = ClickOnRow(card, 2, "C003", "toolStripButtonImport");
                 ContainerInfo key = ContainerInfo.readContainerInfo(card)[2];
                 Assert.True(key.Valid && !key.Default);
                 Assert.Equal(2, key.Id);
@@ -195,9 +195,9 @@ namespace Tests
             Assert.All(extended, c => Assert.True(grid.Columns[c].Visible));
             view.updateExtended(false);
             Assert.All(extended, c => Assert.False(grid.Columns[c].Visible));
-            Assert.Equal(S.GetString40(), Get<ToolStripItem>(view, "toolStripButtonRefresh").Text);
+            Assert.Equal(S.GetString40(), Get<ToolStripItem>(view, "toolStripButtonDisplay").Text);
             view.updateLanguage(Languages.english);
-            Assert.Equal(S.GetString41(), Get<ToolStripItem>(view, "toolStripButtonRefresh").Text);
+            Assert.Equal(S.GetString41(), Get<ToolStripItem>(view, "toolStripButtonDisplay").Text);
         }
 
         [Fact]
