@@ -76,15 +76,15 @@ namespace libMaintenance
                 // File selection is relative to the selected application, so the application
                 // select and the file selects below stay inside one transaction.
                 this.sc.BeginTransaction();
-                string str = info.Id.ToString();
+                string idText = info.Id.ToString();
                 // Id 0xff is shown as text instead of a number.
                 if (info.Id == 0xff)
                 {
-                    str = StringStore.GetString311();
+                    idText = StringStore.GetString311();
                 }
                 // This must come before the file selects, because the file IDs belong to this AID.
                 this.sc.SelectApplicationbyAppID(info.AID);
-                bool flag = false;
+                bool hasCertificate = false;
                 if (this.sc.SelectFilebyID(info.FileIDCert).Success)
                 {
                     CardResponse response = this.sc.readBinaryFile(4);
@@ -93,21 +93,21 @@ namespace libMaintenance
                         // A certificate counts as present only if its file's first byte is 0x30,
                         // the DER tag of an ASN.1 SEQUENCE. Only four bytes are read, since only
                         // the tag is checked.
-                        flag = response.Response[0] == 0x30;
+                        hasCertificate = response.Response[0] == 0x30;
                     }
                 }
                 // Keys count as present unless they are external. External keys need both the
                 // private and the public key file to exist.
-                bool flag2 = true;
+                bool hasKeys = true;
                 if (info.ExternalKey)
                 {
-                    flag2 = this.sc.SelectFilebyID(info.FileIDPrivate).Success && this.sc.SelectFilebyID(info.FileIDPublic).Success;
+                    hasKeys = this.sc.SelectFilebyID(info.FileIDPrivate).Success && this.sc.SelectFilebyID(info.FileIDPublic).Success;
                 }
                 this.sc.EndTransaction();
                 // The value order must match the column order set in InitializeComponent. The last
                 // two values are raw bools for the hidden check columns, which the selection
                 // handler reads back.
-                this.dataGridView.Rows.Add(new object[] { this.YesOrNo(flag), this.YesOrNo(flag2), this.YesOrNo(info.Valid), this.YesOrNo(info.Default), str, info.KeyUsageAsString, info.AIDAsString, StringStore.GetString312() + info.KeyID.ToString(StringStore.GetString313()), StringStore.GetString312() + info.AlgoID.ToString(StringStore.GetString313()), info.IsECC ? StringStore.GetString188() : info.KeySize.ToString(), info.KeyType, info.FileIDCert.ToString(StringStore.GetString313()), info.GuidAsString, info.TSECIndex, flag, flag2 });
+                this.dataGridView.Rows.Add(new object[] { this.YesOrNo(hasCertificate), this.YesOrNo(hasKeys), this.YesOrNo(info.Valid), this.YesOrNo(info.Default), idText, info.KeyUsageAsString, info.AIDAsString, StringStore.GetString312() + info.KeyID.ToString(StringStore.GetString313()), StringStore.GetString312() + info.AlgoID.ToString(StringStore.GetString313()), info.IsECC ? StringStore.GetString188() : info.KeySize.ToString(), info.KeyType, info.FileIDCert.ToString(StringStore.GetString313()), info.GuidAsString, info.TSECIndex, hasCertificate, hasKeys });
             }
             if (this.sc.isECC)
             {
@@ -155,20 +155,20 @@ namespace libMaintenance
             }
             // These casts need the hidden bool cells filled by LoadData. A row added any other way
             // would fail here.
-            bool flag = (bool) this.dataGridView.SelectedRows[0].Cells[StringStore.GetString314()].Value;
-            bool flag2 = (bool) this.dataGridView.SelectedRows[0].Cells[StringStore.GetString315()].Value;
-            this.toolStripButtonDisplay.Enabled = flag;
-            if ((info == null) & flag)
+            bool hasCertificate = (bool) this.dataGridView.SelectedRows[0].Cells[StringStore.GetString314()].Value;
+            bool hasKeys = (bool) this.dataGridView.SelectedRows[0].Cells[StringStore.GetString315()].Value;
+            this.toolStripButtonDisplay.Enabled = hasCertificate;
+            if ((info == null) & hasCertificate)
             {
                 this.toolStripButtonImport.Enabled = true;
                 this.toolStripButtonSetActive.Enabled = false;
             }
             else
             {
-                this.toolStripButtonImport.Enabled = !info.Valid & flag;
+                this.toolStripButtonImport.Enabled = !info.Valid & hasCertificate;
                 // Making a container the default needs a certificate, a valid container that is
                 // not already the default, and a card that is not ECC.
-                if ((!info.Default & flag) && (info.Valid && !this.sc.isECC))
+                if ((!info.Default & hasCertificate) && (info.Valid && !this.sc.isECC))
                 {
                     this.toolStripButtonSetActive.Enabled = true;
                 }
