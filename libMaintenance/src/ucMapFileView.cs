@@ -251,7 +251,7 @@ namespace libMaintenance
         private void toolStripButtonDisplay_Click(object sender, EventArgs e)
         {
             ContainerInfo selectedForDisplay = this.getContainerInfo();
-            if ((object) selectedForDisplay == null) return;
+            if (selectedForDisplay == null) return;
             X509Certificate2 cert = CertificateManager.LoadCert(this.sc, selectedForDisplay.AIDAsString, selectedForDisplay.FileIDCertAsString);
             if (cert != null)
             {
@@ -278,7 +278,7 @@ namespace libMaintenance
             if (this.maintenance.PinEnterIfNeeded(false))
             {
                 onCardCertificate selectedCert = this.GetSelectedCert();
-                if ((object) selectedCert == null) return;
+                if (selectedCert == null) return;
                 this.EnsureContainerUnlockedByCertificateCacheFileImport(selectedCert);
                 // The containers are read again from the card, because activation changes their
                 // IDs and flags.
@@ -291,9 +291,9 @@ namespace libMaintenance
         /// </summary>
         private bool EnsureContainerUnlockedByCertificateCacheFileImport(onCardCertificate SelectedCertificate)
         {
-            if ((object) SelectedCertificate == null) return false;
+            if (SelectedCertificate == null) return false;
             ContainerInfo cInfo = ContainerInfo.getContainerByCertFile(SelectedCertificate.Aid, SelectedCertificate.Fileid, this.containerInfo);
-            if ((object) cInfo == null) return false;
+            if (cInfo == null) return false;
             int activeCont = -1;
             // A negative result means activation failed. Otherwise it is the new container number.
             if ((activeCont = CSP.activateContainer(cInfo.TSECIndex, this.sc, (short)cInfo.KeySize, cInfo.SignatureKey)) >= 0)
@@ -321,7 +321,7 @@ namespace libMaintenance
                         // The PIN is asked for each matching container until one is successfully
                         // set as default.
                         if (this.maintenance.PinEnterIfNeeded(false))
-                            if (CSP.setDefaultContainer((int)info.Id, this.sc))
+                            if (CSP.setDefaultContainer(info.Id, this.sc))
                             {
                                 // The grid is reloaded from the card so the default column
                                 // reflects the change, and the loop stops here.
