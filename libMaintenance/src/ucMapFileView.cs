@@ -37,12 +37,12 @@ namespace libMaintenance
         private DataGridViewImageColumn CertificateCacheColumn;
         private DataGridViewTextBoxColumn CN;
         private DataGridViewTextBoxColumn ContainerName;
+        private DataGridViewTextBoxColumn mclAID;
         private DataGridViewTextBoxColumn KeyIndex;
         private DataGridViewTextBoxColumn Algo;
         private DataGridViewTextBoxColumn KeySize;
         private DataGridViewTextBoxColumn mclSmartCardKey;
         private DataGridViewTextBoxColumn mclAIDFileID;
-        private DataGridViewTextBoxColumn mclAID;
         private DataGridViewTextBoxColumn mclGUID;
         private DataGridViewTextBoxColumn mclIndex;
         private DataGridViewCheckBoxColumn mclValid;
@@ -357,12 +357,12 @@ namespace libMaintenance
             this.CertificateCacheColumn = new System.Windows.Forms.DataGridViewImageColumn();
             this.CN = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.ContainerName = new System.Windows.Forms.DataGridViewTextBoxColumn();
+            this.mclAID = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.KeyIndex = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Algo = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.KeySize = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.mclSmartCardKey = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.mclAIDFileID = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.mclAID = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.mclGUID = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.mclIndex = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.mclValid = new System.Windows.Forms.DataGridViewCheckBoxColumn();
@@ -400,12 +400,12 @@ namespace libMaintenance
             this.CertificateCacheColumn,
             this.CN,
             this.ContainerName,
+            this.mclAID,
             this.KeyIndex,
             this.Algo,
             this.KeySize,
             this.mclSmartCardKey,
             this.mclAIDFileID,
-            this.mclAID,
             this.mclGUID,
             this.mclIndex,
             this.mclValid,
@@ -470,48 +470,48 @@ namespace libMaintenance
             this.ContainerName.ReadOnly = true;
             this.ContainerName.Width = 63;
             // 
+            // mclAID
+            // 
+            this.mclAID.FillWeight = 130F;
+            this.mclAID.HeaderText = StringStore.GetString197();
+            this.mclAID.Name = StringStore.GetString197();
+            this.mclAID.ReadOnly = true;
+            this.mclAID.Width = 84;
+            // 
             // KeyIndex
             // 
-            this.KeyIndex.FillWeight = 130F;
-            this.KeyIndex.HeaderText = StringStore.GetString197();
-            this.KeyIndex.Name = StringStore.GetString197();
+            this.KeyIndex.HeaderText = StringStore.GetString318();
+            this.KeyIndex.Name = StringStore.GetString318();
             this.KeyIndex.ReadOnly = true;
-            this.KeyIndex.Width = 84;
+            this.KeyIndex.Width = 61;
             // 
             // Algo
             // 
-            this.Algo.HeaderText = StringStore.GetString318();
-            this.Algo.Name = StringStore.GetString318();
+            this.Algo.HeaderText = StringStore.GetString319();
+            this.Algo.Name = StringStore.GetString319();
             this.Algo.ReadOnly = true;
-            this.Algo.Width = 61;
+            this.Algo.Width = 64;
             // 
             // KeySize
             // 
-            this.KeySize.HeaderText = StringStore.GetString319();
-            this.KeySize.Name = StringStore.GetString319();
+            this.KeySize.HeaderText = StringStore.GetString327();
+            this.KeySize.Name = StringStore.GetString328();
             this.KeySize.ReadOnly = true;
-            this.KeySize.Width = 64;
+            this.KeySize.Width = 52;
             // 
             // mclSmartCardKey
             // 
-            this.mclSmartCardKey.HeaderText = StringStore.GetString327();
-            this.mclSmartCardKey.Name = StringStore.GetString328();
+            this.mclSmartCardKey.HeaderText = StringStore.GetString329();
+            this.mclSmartCardKey.Name = StringStore.GetString330();
             this.mclSmartCardKey.ReadOnly = true;
-            this.mclSmartCardKey.Width = 52;
+            this.mclSmartCardKey.Width = 74;
             // 
             // mclAIDFileID
             // 
-            this.mclAIDFileID.HeaderText = StringStore.GetString329();
-            this.mclAIDFileID.Name = StringStore.GetString330();
+            this.mclAIDFileID.HeaderText = StringStore.GetString317();
+            this.mclAIDFileID.Name = StringStore.GetString317();
             this.mclAIDFileID.ReadOnly = true;
-            this.mclAIDFileID.Width = 74;
-            // 
-            // mclAID
-            // 
-            this.mclAID.HeaderText = StringStore.GetString317();
-            this.mclAID.Name = StringStore.GetString317();
-            this.mclAID.ReadOnly = true;
-            this.mclAID.Width = 67;
+            this.mclAIDFileID.Width = 67;
             // 
             // mclGUID
             // 
