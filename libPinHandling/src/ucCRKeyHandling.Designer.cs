@@ -6,14 +6,14 @@ namespace libPinHandling {
         /// <summary>
         /// Mit dem CR-Key authentifizieren
         /// </summary>
-        private ToolStripButton myTsbWrite;
+        private ToolStripButton myTsbAuthenticate;
 
         private ToolStrip myTs;
 
         /// <summary>
         /// Den CR-Key ändern
         /// </summary>
-        private ToolStripButton myTsbLoad;
+        private ToolStripButton myTsbChange;
         
         /// <summary>
         /// Ein Panel fuer das CrKeyDRecord
@@ -45,30 +45,30 @@ namespace libPinHandling {
         /// </summary>
         private void InitializeComponent() {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ucCRKeyHandling));
-            this.myTsbWrite = new System.Windows.Forms.ToolStripButton();
+            this.myTsbAuthenticate = new System.Windows.Forms.ToolStripButton();
             this.myTs = new System.Windows.Forms.ToolStrip();
-            this.myTsbLoad = new System.Windows.Forms.ToolStripButton();
+            this.myTsbChange = new System.Windows.Forms.ToolStripButton();
             this.myPnlCrKeyDRecord = new System.Windows.Forms.Panel();
             this.myTs.SuspendLayout();
             this.SuspendLayout();
             // 
-            // myTsbWrite
+            // myTsbAuthenticate
             // 
-            this.myTsbWrite.Image = ((System.Drawing.Image)(resources.GetObject("myTsbWrite.Image")));
-            this.myTsbWrite.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.myTsbWrite.Name = "myTsbWrite";
-            this.myTsbWrite.Size = new System.Drawing.Size(82, 51);
-            this.myTsbWrite.Text = "Authenticate";
-            this.myTsbWrite.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.myTsbWrite.Click += new System.EventHandler(this.myTsbWrite_Click);
+            this.myTsbAuthenticate.Image = ((System.Drawing.Image)(resources.GetObject("myTsbAuthenticate.Image")));
+            this.myTsbAuthenticate.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.myTsbAuthenticate.Name = "myTsbAuthenticate";
+            this.myTsbAuthenticate.Size = new System.Drawing.Size(82, 51);
+            this.myTsbAuthenticate.Text = "Authenticate";
+            this.myTsbAuthenticate.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
+            this.myTsbAuthenticate.Click += new System.EventHandler(this.myTsbAuthenticate_Click);
             // 
             // myTs
             // 
             this.myTs.GripStyle = System.Windows.Forms.ToolStripGripStyle.Hidden;
             this.myTs.ImageScalingSize = new System.Drawing.Size(32, 32);
             this.myTs.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.myTsbWrite,
-            this.myTsbLoad});
+            this.myTsbAuthenticate,
+            this.myTsbChange});
             this.myTs.Location = new System.Drawing.Point(0, 0);
             this.myTs.Name = "myTs";
             this.myTs.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
@@ -76,15 +76,15 @@ namespace libPinHandling {
             this.myTs.TabIndex = 8;
             this.myTs.Text = "myTs";
             // 
-            // myTsbLoad
+            // myTsbChange
             // 
-            this.myTsbLoad.Image = ((System.Drawing.Image)(resources.GetObject("myTsbLoad.Image")));
-            this.myTsbLoad.ImageTransparentColor = System.Drawing.Color.Magenta;
-            this.myTsbLoad.Name = "myTsbLoad";
-            this.myTsbLoad.Size = new System.Drawing.Size(70, 51);
-            this.myTsbLoad.Text = "Change";
-            this.myTsbLoad.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
-            this.myTsbLoad.Click += new System.EventHandler(this.myTsbLoad_Click);
+            this.myTsbChange.Image = ((System.Drawing.Image)(resources.GetObject("myTsbChange.Image")));
+            this.myTsbChange.ImageTransparentColor = System.Drawing.Color.Magenta;
+            this.myTsbChange.Name = "myTsbChange";
+            this.myTsbChange.Size = new System.Drawing.Size(70, 51);
+            this.myTsbChange.Text = "Change";
+            this.myTsbChange.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageAboveText;
+            this.myTsbChange.Click += new System.EventHandler(this.myTsbChange_Click);
             // 
             // myPnlCrKeyDRecord
             // 

@@ -42,8 +42,8 @@ namespace libPinHandling {
         /// <param name="l"></param>
         public override void updateLanguage(Languages l) {
             base.updateLanguage(l);
-            this.myTsbWrite.Text = this.myLanguage.get(CardStrings.Z());
-            this.myTsbLoad.Text = this.myLanguage.get(CardStrings.aa());
+            this.myTsbAuthenticate.Text = this.myLanguage.get(CardStrings.Z());
+            this.myTsbChange.Text = this.myLanguage.get(CardStrings.aa());
             this.ReloadInternalData();
         }
 
@@ -98,12 +98,12 @@ namespace libPinHandling {
             // Both actions are shown only when the plug-in runs elevated or does not use access
             // control.
             if (myPlugIn.RunsElevated || !this.myPlugIn.UseAccessControl) {
-                this.myTsbLoad.Visible = true;
-                this.myTsbWrite.Visible = true;
+                this.myTsbChange.Visible = true;
+                this.myTsbAuthenticate.Visible = true;
             }
             else {
-                this.myTsbLoad.Visible = false;
-                this.myTsbWrite.Visible = false;
+                this.myTsbChange.Visible = false;
+                this.myTsbAuthenticate.Visible = false;
             }
         }
 
@@ -112,7 +112,7 @@ namespace libPinHandling {
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void myTsbWrite_Click(object sender, EventArgs e) { 
+        private void myTsbAuthenticate_Click(object sender, EventArgs e) { 
             using (CRKeyEnter daDialog = new CRKeyEnter(this.myLanguage.get(CardStrings.bi())))
             if (daDialog.ShowDialog() == DialogResult.OK) {
                 // The key is entered as a hex string and converted to bytes before authentication.
@@ -137,7 +137,7 @@ namespace libPinHandling {
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void myTsbLoad_Click(object sender, EventArgs e) {
+        private void myTsbChange_Click(object sender, EventArgs e) {
             using (CRKeyEnter daDialog = new CRKeyEnter(this.myLanguage.get(CardStrings.bi())))
             if (daDialog.ShowDialog() == DialogResult.OK) {
                 // The current key must authenticate before the dialog for the new key opens.

@@ -230,10 +230,10 @@ namespace Tests.PinHandling
             {
                 p.Open("Admin key");
                 Assert.Equal("3", p.Rows()["Cc"]);
-                p.Click("myTsbWrite", new[] { OtherKey });
+                p.Click("myTsbAuthenticate", new[] { OtherKey });
                 Assert.Equal("bn", p.Notes.Last());
                 Assert.Equal("2", p.Rows()["Cc"]);
-                p.Click("myTsbWrite", new[] { Key });
+                p.Click("myTsbAuthenticate", new[] { Key });
                 Assert.Equal("bM", p.Notes.Last());
                 Assert.Equal("3", p.Rows()["Cc"]);
             }
@@ -245,8 +245,8 @@ namespace Tests.PinHandling
             using (PinPlugIn p = new PinPlugIn())
             {
                 p.Open("Admin key");
-                Assert.Equal(new[] { "bQ" }, p.Click("myTsbLoad", new[] { OtherKey }));
-                Assert.Equal(new[] { "al" }, p.Click("myTsbLoad", new[] { Key }, new[] { OtherKey, OtherKey }));
+                Assert.Equal(new[] { "bQ" }, p.Click("myTsbChange", new[] { OtherKey }));
+                Assert.Equal(new[] { "al" }, p.Click("myTsbChange", new[] { Key }, new[] { OtherKey, OtherKey }));
                 Assert.True(p.Card.AuthenticateCR(0x11, SBConvert.HexStringToByte(OtherKey)).Success);
             }
         }
