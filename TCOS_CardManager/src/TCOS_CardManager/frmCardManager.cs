@@ -1232,13 +1232,13 @@ namespace TCOS_CardManager
                     _readerSelected(null, null);
                 }                    
             }
-            catch (Exception getInfo)
+            catch (Exception ex)
             {
-                HelperClass.DebugMac("buildCardDirectory // Exception: " + getInfo.Message + StringTable.GetString51() + getInfo.StackTrace);
-                updateStatusBar(_lang.getOrNot(StringTable.GetString48()) + StringTable.GetString49() + getInfo.Message);
+                HelperClass.DebugMac("buildCardDirectory // Exception: " + ex.Message + StringTable.GetString51() + ex.StackTrace);
+                updateStatusBar(_lang.getOrNot(StringTable.GetString48()) + StringTable.GetString49() + ex.Message);
                 if (Notify != null)
                 {
-                    Notify.Invoke(this, new NotifyShowEventArgs(_lang.getOrNot(StringTable.GetString48()), new string[] { getInfo.Message }, NotifyImages.Image_Error, 2000));
+                    Notify.Invoke(this, new NotifyShowEventArgs(_lang.getOrNot(StringTable.GetString48()), new string[] { ex.Message }, NotifyImages.Image_Error, 2000));
                 }
                 _smartCard = null;                
             }
